@@ -1,0 +1,14 @@
+using System;
+
+namespace Alteno.Action
+{
+    /// <summary>
+    /// Holds only a constructor and is not an action.
+    /// </summary>
+    public class MessageContinueAction
+    {
+        public MessageContinueAction()
+        {
+        }
+    }
+}
