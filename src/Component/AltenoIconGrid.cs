@@ -99,6 +99,15 @@ namespace Alteno.Component
 				return this.alteNoGifList ;
 			}
 
+			// Each element of the value is the Image[] frames of one emoticon, as in
+			// EmoticonsManager.EmotIconList; the grid keeps them wrapped as ChatMessageGif.
+			set
+			{
+				this.alteNoGifList = new ArrayList() ;
+				foreach (Image[] frames in value)
+					this.alteNoGifList.Add(new ChatMessageGif(frames)) ;
+				this.ArrangeIcon() ;
+			}
 		}
 		public string EmotSign 
 		{

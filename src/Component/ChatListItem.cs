@@ -7,7 +7,6 @@ using System.Reflection;
 using Alteno.Framework;
 using Alteno.Model;
 using Alteno.Utils;
-using Alteno.Lang;
 
 namespace Alteno.Component
 {
@@ -102,11 +101,10 @@ namespace Alteno.Component
 				
 				ChatRoom.ChatType type = this.chatRoom.Type;
 				
-				// A received message for this chat overrides the room's own type, but MISSED_CHAT
-				// maps to none of the branches below, so the index stays 0.
+				// A received message for this chat overrides the room's own type and gives index 0.
 				if (DataRepository.Instance.RedChatMessages.HasReceiveMessage(chatRoom.ChatId))
 					type = ChatRoom.ChatType.MISSED_CHAT;
-				if (type == ChatRoom.ChatType.ANY_MOBILE_PERSON_TO_PC)
+				if (type == ChatRoom.ChatType.MISSED_CHAT)
 					index = 0;
 				else if (type == ChatRoom.ChatType.SINGLE_PARTY_CHAT)
 					index = 1;

@@ -454,6 +454,17 @@ namespace Alteno.Component
         private Point iconPos;
         private bool alignCenter;
 
+        public EmbededIcon(Image image)
+        {
+            this.image = image;
+        }
+
+        public EmbededIcon(Image image, Point location)
+        {
+            this.image = image;
+            this.iconPos = location;
+        }
+
         public Image Image
         {
             get
@@ -585,6 +596,54 @@ namespace Alteno.Component
             this.foreColor = foreColor;
             this.url = url;
             this.alignCenter = alignCenter;
+        }
+    }
+
+    /// <summary>
+    /// A run of a RichString placed by RichViewer's layout, at Location and of Size in content
+    /// coordinates.
+    /// </summary>
+    public class RichStringBlock : RichString
+    {
+        private Point location;
+        private Size size;
+
+        public RichStringBlock(RichString rs)
+            : base(rs.Text, rs.Font, rs.ForeColor, rs.Url, rs.AlignCenter)
+        {
+        }
+
+        public Point Location
+        {
+            get { return location; }
+            set { location = value; }
+        }
+
+        public Size Size
+        {
+            get { return size; }
+            set { size = value; }
+        }
+
+        public int X
+        {
+            get { return location.X; }
+            set { location.X = value; }
+        }
+
+        public int Y
+        {
+            get { return location.Y; }
+        }
+
+        public int Width
+        {
+            get { return size.Width; }
+        }
+
+        public int Height
+        {
+            get { return size.Height; }
         }
     }
 }

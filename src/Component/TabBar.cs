@@ -1,7 +1,10 @@
 using System;
+using System.Collections;
 using System.ComponentModel;
+using System.Drawing;
 using System.Windows.Forms;
 using Alteno.Framework;
+using Alteno.Model;
 
 namespace Alteno.Component
 {
@@ -142,6 +145,126 @@ namespace Alteno.Component
 			// nothing else happens.
 			if (Controls != null && Controls.Count > 0)
 				Controls[0].Focus();
+		}
+	}
+
+	/// <summary>
+	/// The contact list's bottom navigation. It shows the selected tab's description at the left
+	/// and, at the right, the strip image of the four tabs with the selected one marked; the
+	/// strips with a message mark are used while a received chat message is unread. Selecting a
+	/// tab brings its TabPage to the front and gives it the focus.
+	/// </summary>
+	public class TabBar : System.Windows.Forms.Control
+	{
+		/// <summary>
+		/// The tabs, in the order they are added.
+		/// </summary>
+		public class TabBarItemCollection : CollectionBase
+		{
+			public int Add(TabBarItem item)
+			{
+				return List.Add(item);
+			}
+
+			public TabBarItem this[int index]
+			{
+				get { return (TabBarItem)List[index]; }
+			}
+		}
+
+		/// <summary>
+		/// Strip image of each tab, by position: all, online, phone-out, chats.
+		/// </summary>
+		private static readonly string[] stripKeys = { KeyIcons.IMG_NAVITAB_CONTACTS_ALL, KeyIcons.IMG_NAVITAB_CONTACTS_ONLINE,
+			KeyIcons.IMG_NAVITAB_CONTACTS_SKYPEOUT, KeyIcons.IMG_NAVITAB_CHAT_LIST };
+		private static readonly string[] stripMsgKeys = { KeyIcons.IMG_NAVITAB_CONTACTS_ALL_MSG, KeyIcons.IMG_NAVITAB_CONTACTS_ONLINE_MSG,
+			KeyIcons.IMG_NAVITAB_CONTACTS_SKYPEOUT_MSG, KeyIcons.IMG_NAVITAB_CHAT_LIST_MSG };
+
+		private TabBarItemCollection items = new TabBarItemCollection();
+		private int selectedIndex = -1;
+		private int navigationWidth;
+
+		public event EventHandler SelectedIndexChanged;
+
+		public TabBarItemCollection Items
+		{
+			get { return items; }
+		}
+
+		/// <summary>
+		/// Width kept at the left for the selected tab's description.
+		/// </summary>
+		public int NavigationWidth
+		{
+			get { return navigationWidth; }
+			set
+			{
+				navigationWidth = value;
+				Invalidate();
+			}
+		}
+
+		/// <summary>
+		/// Setting it, even to the current tab, shows that tab's page and raises
+		/// SelectedIndexChanged.
+		/// </summary>
+		public int SelectedIndex
+		{
+			get { return selectedIndex; }
+			set
+			{
+				selectedIndex = value;
+				TabPage page = items[value].TabPage;
+				if (page != null)
+				{
+					page.BringToFront();
+					page.Focus();
+				}
+				Invalidate();
+				if (SelectedIndexChanged != null)
+					SelectedIndexChanged(this, EventArgs.Empty);
+			}
+		}
+
+		private Image StripImage
+		{
+			get
+			{
+				if (selectedIndex < 0 || selectedIndex >= stripKeys.Length)
+					return null;
+				bool unread = DataRepository.Instance.RedChatMessages.HasReceiveMessage();
+				return ResourceManager.Instance.GetImage(unread ? stripMsgKeys[selectedIndex] : stripKeys[selectedIndex]);
+			}
+		}
+
+		protected override void OnPaint(PaintEventArgs e)
+		{
+			e.Graphics.Clear(BackColor);
+			if (selectedIndex >= 0 && selectedIndex < items.Count)
+			{
+				using (SolidBrush brush = new SolidBrush(ForeColor))
+				using (StringFormat format = new StringFormat(StringFormatFlags.NoWrap))
+				{
+					format.LineAlignment = StringAlignment.Center;
+					format.Trimming = StringTrimming.EllipsisCharacter;
+					e.Graphics.DrawString(items[selectedIndex].TabDescription, Font, brush, new RectangleF(2, 0, navigationWidth - 2, Height), format);
+				}
+			}
+			Image strip = StripImage;
+			if (strip != null)
+				Alteno.Utils.DrawTools.PaintForeground(strip, Width - strip.Width, (Height - strip.Height) / 2, e.Graphics);
+		}
+
+		/// <summary>
+		/// A tap on the strip selects the tab under it; the strip is divided evenly between the
+		/// tabs.
+		/// </summary>
+		protected override void OnMouseDown(MouseEventArgs e)
+		{
+			base.OnMouseDown(e);
+			Image strip = StripImage;
+			if (strip != null && e.X >= Width - strip.Width && items.Count > 0)
+				SelectedIndex = Math.Min(items.Count - 1, (e.X - Width + strip.Width) * items.Count / strip.Width);
 		}
 	}
 }

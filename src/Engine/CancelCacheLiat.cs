@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using Alteno.Utils;
-using Alteno.Engine.Utils;
 
 namespace Alteno.Engine {
 	/// <summary>

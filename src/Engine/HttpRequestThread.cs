@@ -1,6 +1,5 @@
 using System;
 using Alteno.Utils;
-using Alteno.Engine.Utils;
 using Alteno.Framework;
 
 namespace Alteno.Engine

@@ -6,13 +6,11 @@ namespace Alteno.Form
 	using System.Text;
 	
 	using Alteno.Component;
-	using Alteno.Component.Control;
 	using Alteno.Engine;
-	using Alteno.Engine.Action;
 	using Alteno.Framework;
 	using Alteno.Utils;
 	using Alteno.Model;
-	using Alteno.Utils.Logger;
+	using static Alteno.Utils.Logger;
 
 	/// <summary>
 	/// Summary description for AuthorizationRequestForm.

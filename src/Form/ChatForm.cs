@@ -11,7 +11,7 @@ using Alteno.Engine;
 using Alteno.Framework;
 using Alteno.Model;
 using Alteno.Utils;
-using Alteno.Utils.Logger;
+using static Alteno.Utils.Logger;
 using Microsoft.WindowsCE.Forms;
 using Microsoft.WindowsMobile.Forms;
 
@@ -979,7 +979,7 @@ namespace Alteno.Form
                     String img = "";
                     // Temporary rooms and rooms with unread messages both get the "missed" icon,
                     // whatever their type.
-                    if (chatType == ChatRoom.ChatType.TEMP_CHAT ||
+                    if (myChatRoom.IsTempChatRoom ||
                         DataRepository.Instance.RedChatMessages.HasReceiveMessage(myChatRoom.ChatId))
                     {
                         img = "img_chat_missed";
@@ -1504,7 +1504,7 @@ namespace Alteno.Form
                             // CallType picks the path: SIP goes through the shared SipCallForm,
                             // anything else dials through the phone with the number and DTMF from
                             // the response.
-                            if ((int)DataRepository.Instance.CallType == (int)Call.CallKeys.CALL_TYPE_SIP)
+                            if (DataRepository.Instance.CallType == CallType.WIFI)
                             {
                                 SipCallForm form = SipCallForm.Instance;
                                 form.OpenSip();

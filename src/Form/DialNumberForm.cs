@@ -9,7 +9,6 @@ using Alteno.Framework;
 using Alteno.Model;
 using Alteno.Utils;
 
-using Alteno.Framework.SettingPage;
 using Alteno.Utils.Sim;
 using Clipboard = Alteno.Utils.Clipboard;
 

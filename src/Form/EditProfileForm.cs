@@ -3,8 +3,6 @@ using System.Windows.Forms;
 using System;
 using Alteno.Framework;
 using Alteno.Utils;
-using Alteno.UI;
-using Alteno.Properties;
 using vScrollBarEx;
 
 namespace Alteno.Form

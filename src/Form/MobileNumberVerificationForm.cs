@@ -391,7 +391,7 @@ namespace Alteno.Form
                 SkypeValidCode code = ValidUtils.IsValidNumber(number);
                 // An invalid number cancels the close and puts focus back on the number, so the
                 // user cannot leave the dialog through this path until ValidUtils accepts it.
-                if (code != SkypeValidCode.OK)
+                if (code != SkypeValidCode.STATUS_OK)
                 {
                     e.Cancel = true;
                     this.mobileNumberTextBox.Focus();

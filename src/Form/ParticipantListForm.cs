@@ -6,7 +6,6 @@ using Alteno.Engine;
 using Alteno.Model;
 using Alteno.Framework;
 using Alteno.Utils;
-using Alteno.Component.EventHandlers;
 
 namespace Alteno.Form
 {
@@ -47,7 +46,7 @@ namespace Alteno.Form
 
 			// Starting in CLICK_RIGHT means closing by any route other than the call command is
 			// reported as CANCEL in the closing handler.
-			base.ClickState = BaseForm.ClickStates.CLICK_RIGHT;
+			base.ClickState = ClickStates.CLICK_RIGHT;
 			this.participantsView.HoldTime = 0.5f;
 		}
 
@@ -278,7 +277,7 @@ namespace Alteno.Form
 			// selection from an empty list.
 			if (this.chatRoom.FetchParticipantsSize() > 0)
 			{
-				this.ClickState = BaseForm.ClickStates.CLICK_LEFT;	
+				this.ClickState = ClickStates.CLICK_LEFT;	
 				this.Close();
 			}
 		}
@@ -288,7 +287,7 @@ namespace Alteno.Form
 			// The current status is passed in, and a choice is acted on only when the query closes
 			// with CLICK_LEFT.
 			ListQueryForm lqf = AltenoUtils.alertListQuery("SM-2",Alteno.Model.DataRepository.Instance.SelfInfo.Status);
-			if (lqf.State == BaseForm.ClickStates.CLICK_LEFT)
+			if (lqf.State == ClickStates.CLICK_LEFT)
 			{			
 				ListItem item = lqf.SelectItem;
 				// ImageIndex 0 to 3 maps to online, away, not available and invisible. Any other
@@ -462,7 +461,7 @@ namespace Alteno.Form
 
 		private void ParticipantListForm_Closing(object sender, System.ComponentModel.CancelEventArgs e)
 		{	
-			if (this.ClickState == BaseForm.ClickStates.CLICK_LEFT)
+			if (this.ClickState == ClickStates.CLICK_LEFT)
 			{	
 				// Runs for every close with ClickState CLICK_LEFT, which only menuItem1_Click
 				// sets, and only when the room has at least one participant. The cast assumes the
@@ -475,12 +474,12 @@ namespace Alteno.Form
 				Alteno.Model.DataRepository.Instance.TempDataModel.BuddyId = contact.BuddyId;
 				Alteno.Model.DataRepository.Instance.TempDataModel.ExeRlt = Alteno.Model.ExeResult.OK;
 			}
-			else if (this.ClickState == BaseForm.ClickStates.CLICK_RIGHT) 
+			else if (this.ClickState == ClickStates.CLICK_RIGHT) 
 				Alteno.Model.DataRepository.Instance.TempDataModel.ExeRlt = Alteno.Model.ExeResult.CANCEL;
 
 			// Resetting to CLICK_RIGHT makes any later close count as a cancel unless
 			// menuItem1_Click sets CLICK_LEFT again first.
-			this.ClickState = BaseForm.ClickStates.CLICK_RIGHT;
+			this.ClickState = ClickStates.CLICK_RIGHT;
 		}
 
 		private void LoadMenuText()

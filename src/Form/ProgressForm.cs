@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using Alteno.Framework;
 using Alteno.Utils;
-using Alteno.Helper;
 using Alteno.Engine;
 using Alteno.Component;
 

@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using Alteno.Utils;
-using Alteno.Utils.Logger;
+using static Alteno.Utils.Logger;
 using Alteno.Framework;
 using Alteno.WLan;
 namespace Alteno.Form
@@ -708,7 +708,7 @@ namespace Alteno.Form
                 
                 // If the number is not valid, focus returns to the field with the cursor placed
                 // after the trimmed text, and none of the settings are written.
-                if(ValidUtils.IsValidNumber(text) != SkypeValidCode.Valid)
+                if(ValidUtils.IsValidNumber(text) != SkypeValidCode.STATUS_OK)
                 {
                     this.txtPhoneNo.Focus();
                     this.txtPhoneNo.SelectionStart = this.txtPhoneNo.Text.Trim().Length;

@@ -10,9 +10,7 @@ using Microsoft.WindowsMobile.Status;
 using Microsoft.WindowsCE.Forms;
 using Alteno.Framework;
 using Alteno.Engine;
-using Alteno.Engine.Dataobject;
 using Alteno.Utils;
-using Alteno.Engine.Packer;
 
 #endregion
 
@@ -413,11 +411,11 @@ namespace Alteno.Form
             txtPassword.Text = txtPassword.Text.Trim();
             string password = txtPassword.Text;
             // An invalid name or password returns silently. No request is sent.
-            if (ValidUtils.IsValidSkypeName(username, false) != ValidUtils.SkypeNameRuleCheckResult.SUCCESS)
+            if (ValidUtils.IsValidSkypeName(username, false) != SkypeValidCode.STATUS_OK)
             {
                 return;
             }
-            if (ValidUtils.IsValidSkypePassword(password) != ValidUtils.SkypePasswordRuleCheckResult.SUCCESS)
+            if (ValidUtils.IsValidSkypePassword(password) != SkypeValidCode.STATUS_OK)
             {
                 return;
             }

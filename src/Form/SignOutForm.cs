@@ -6,7 +6,6 @@ using Alteno.Framework;
 using Alteno.Engine;
 using Alteno.Model;
 using Alteno.Utils;
-using Alteno.Controls;
 
 namespace Alteno.Form
 {

@@ -3,8 +3,6 @@ using Alteno.Framework;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using Skype.Connection;
-using Skype.Public;
 
 namespace Alteno.Form
 {

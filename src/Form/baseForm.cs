@@ -40,6 +40,18 @@ namespace Alteno.Form
             set { inputPanel1 = value; }
         }
 
+        /// <summary>
+        /// Creates the input panel and the key hook, whose talk and end keys reach the virtual
+        /// handlers that screens override.
+        /// </summary>
+        public BaseForm()
+        {
+            InitializeComponent();
+            hook = new KeyboardHook();
+            hook.TalkKeyPressed += new KeyboardHook.TalkKeyPressedDelegate(hook_TalkKeyPressed);
+            hook.EndKeyPressed += new KeyboardHook.EndKeyPressedDelegate(hook_EndKeyPressed);
+        }
+
         //---------------------------------------------
         protected override void Dispose(bool disposing)
         {

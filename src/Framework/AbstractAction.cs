@@ -1,5 +1,5 @@
 using System;
-using Alteno.Utils.Logger;
+using static Alteno.Utils.Logger;
 
 using Alteno.Form;
 

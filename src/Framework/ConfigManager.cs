@@ -5,7 +5,7 @@ using Microsoft.WindowsCE.Forms;
 using System.Text;
 using Alteno.Utils;
 using Alteno.Utils.Cryptography;
-using Alteno.Utils.Logger;
+using static Alteno.Utils.Logger;
 
 namespace Alteno.Framework
 {

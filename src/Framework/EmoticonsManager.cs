@@ -27,7 +27,7 @@ namespace Alteno.Framework
 		/// </summary>
 		private static Hashtable hsIconTable = null;
 
-		private static ResourceManager resourceManager = null;
+		private static System.Resources.ResourceManager resourceManager = null;
 		private static EmoticonsManager emoticonsManager = null;
 
 		/// <summary>
@@ -72,7 +72,7 @@ namespace Alteno.Framework
 			// Resources are looked up in the assembly holding this class, so the picture resources
 			// must be built into it.
 			Assembly asmblyExe = Assembly.GetExecutingAssembly();
-			resourceManager = new ResourceManager(RESOURCE_PATH, asmblyExe);
+			resourceManager = new System.Resources.ResourceManager(RESOURCE_PATH, asmblyExe);
 
 			// The name table must exist first, because the display list is taken from its keys.
 			CreateNameTable();

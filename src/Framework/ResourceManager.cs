@@ -264,7 +264,7 @@ namespace Alteno.Framework
 		/// </summary>
 		/// <param name="strLogicalName">name of the string in the resource file</param>
 		/// <param name="strArgs">string array filled with arguments</param>
-		public string GetResourceString(string strLogicalName, string[] strArgs)
+		public string GetResourceString(string strLogicalName, params string[] strArgs)
 		{
 			string	strValue;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 
-using Alteno.BLL;
 using Alteno.Utils;
 using Alteno.Form;
 using Microsoft.WindowsCE.Forms;

@@ -30,8 +30,7 @@ namespace Alteno.Utils
             // The path does not depend on skypeName, so all users share one cache file. Load tells
             // them apart by the encrypted user name stored inside.
             string location = System.Reflection.Assembly.GetExecutingAssembly().GetModules()[0].FullyQualifiedName;
-            location = location.Substring(0, location.LastIndexOf("\\"));
-            return location + "\\" + FILE_NAME + SUFFIX;
+            return Path.Combine(Path.GetDirectoryName(location), FILE_NAME + SUFFIX);
 
 
         }

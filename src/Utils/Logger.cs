@@ -256,9 +256,8 @@ namespace Alteno.Utils
         private static string FetchLogPath()
         {
             string location = System.Reflection.Assembly.GetExecutingAssembly().GetModules()[0].FullyQualifiedName;
-            // This keeps the folder part of the module path by cutting at the last backslash.
-            location = location.Substring(0, location.LastIndexOf("\\"));
-            return location + "\\alteNoLog.txt";
+            // The log file sits in the folder of the module.
+            return Path.Combine(Path.GetDirectoryName(location), "alteNoLog.txt");
         }
 
         /// <summary>

@@ -89,6 +89,7 @@ namespace Alteno.Utils
         /// reference to ShellExecuteEx; the field order and sizes must match the native layout
         /// exactly or the call reads garbage.
         /// </summary>
+        [StructLayout(LayoutKind.Sequential)]
         public class ShellExecuteInfo
         {
             /// <summary>

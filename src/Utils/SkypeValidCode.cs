@@ -1,0 +1,27 @@
+namespace Alteno.Utils
+{
+	/// <summary>
+	/// Result of the ValidUtils checks. STATUS_OK must stay 0: some callers compare the result
+	/// with the literal 0.
+	/// </summary>
+	public enum SkypeValidCode
+	{
+		STATUS_OK = 0,
+		SKYPEPASSWORD_IS_NULL,
+		SKYPENAME_TOO_SHORT,
+		SKYPENAME_TOO_LONG,
+		SKYPE_NAME_UNAVAILABLE,
+		SKYPEPASSWORD_TOO_SHORT,
+		SKYPEPASSWORD_TOO_LONG,
+		SKYPEPASSWORD_NO_MATCH,
+		ADD_BUDDYNAME_IS_SELF,
+		ADD_BUDDYNAME_ALREADY_EXISTS,
+		PHONE_NUM_IS_NULL,
+		ADD_PHONE_NUM_ALREADY_EXISTS,
+		PHONE_NUM_UNAVAILABLE,
+		PHONE_NUM_TOO_SHORT,
+		TEMPLATE_MSG_IS_NULL,
+		TEMPLATE_MSG_TOO_LONG,
+		SKYPEOUT_NUMBER_OF_NAME_IS_NULL
+	}
+}
