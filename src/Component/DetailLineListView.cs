@@ -59,6 +59,7 @@ namespace Alteno.Component
 			scrollBitmap = new Bitmap(this.ClientSize.Width - SCROLL_WIDTH - 1, this.ClientSize.Height - 2);
 			noScrollBitmap = new Bitmap(this.ClientSize.Width - 1, this.ClientSize.Height - 2);
 			blackPen = new Pen(Color.Black);
+			CalcVsBar();
 		}
 
 		#region Component Designer generated code

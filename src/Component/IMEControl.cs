@@ -80,6 +80,26 @@ namespace Alteno.Component
             base.Focus();
         }
 
+        /// <summary>
+        /// On the phone a new control starts with a size; the list controls build their
+        /// off-screen bitmaps from it in their constructors.
+        /// </summary>
+        protected override System.Drawing.Size DefaultSize
+        {
+            get { return new System.Drawing.Size(100, 100); }
+        }
+
+        /// <summary>
+        /// The arrow keys reach OnKeyDown, as on the phone, instead of moving the focus.
+        /// </summary>
+        protected override bool IsInputKey(Keys keyData)
+        {
+            Keys key = keyData & Keys.KeyCode;
+            if (key == Keys.Up || key == Keys.Down || key == Keys.Left || key == Keys.Right)
+                return true;
+            return base.IsInputKey(keyData);
+        }
+
         public ImeMode IMEMode
         {
             set { this.imemode = value; }

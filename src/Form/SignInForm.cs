@@ -346,7 +346,7 @@ namespace Alteno.Form
                 string aTargetForm = ActionMappingManager.Instance.GetActionMapping("MAIN", "YES", "");
                 BaseForm baseForm = FormManager.Instance.GetBaseForm(aTargetForm);
                 baseForm.ShowDialog();
-                this.Hide();
+                this.BeginInvoke(new MethodInvoker(this.Hide));
 
                 // FirstTime is still empty, so the first-run form was left without completing. The
                 // application exits instead of showing sign-in.
@@ -809,7 +809,7 @@ namespace Alteno.Form
             contactsListForm.Show();
 
             CloseProcess();
-            this.Hide();
+            this.BeginInvoke(new MethodInvoker(this.Hide));
 
             //刷新联系人列表
             contactsListForm.RefleshData();

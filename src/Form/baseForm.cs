@@ -41,6 +41,16 @@ namespace Alteno.Form
         }
 
         /// <summary>
+        /// On the phone the soft-key bar lies outside the form, so the screens lay out against
+        /// the client height; here the menu bar is inside the window.
+        /// </summary>
+        public new int Height
+        {
+            get { return ClientSize.Height; }
+            set { ClientSize = new System.Drawing.Size(ClientSize.Width, value); }
+        }
+
+        /// <summary>
         /// Creates the input panel and the key hook, whose talk and end keys reach the virtual
         /// handlers that screens override.
         /// </summary>

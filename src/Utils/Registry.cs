@@ -57,9 +57,15 @@ namespace Alteno.Utils
 			return key.GetValue(name);
 		}
 
+		/// <summary>
+		/// A null value removes the value, so it reads back as null.
+		/// </summary>
 		public void SetValue(string name, object value)
 		{
-			key.SetValue(name, value);
+			if (value == null)
+				key.DeleteValue(name, false);
+			else
+				key.SetValue(name, value);
 		}
 
 		/// <summary>
