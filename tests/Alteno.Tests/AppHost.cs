@@ -1,0 +1,210 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Alteno.Framework;
+
+namespace Alteno.Tests
+{
+	/// <summary>
+	/// Runs the server stand-in on free loopback ports and the program itself, started through
+	/// its own Main on a UI thread of this process, pointed at that server. One per test run: the
+	/// program keeps its state in singletons, as on the phone.
+	/// </summary>
+	public sealed class AppHost
+	{
+		private static AppHost instance;
+		private static readonly object sync = new object();
+		private Process server;
+		private Thread uiThread;
+		public string ServerUrl;
+		public readonly List<string> ServerLog = new List<string>();
+
+		public static AppHost Instance
+		{
+			get
+			{
+				lock (sync)
+				{
+					if (instance == null)
+						instance = new AppHost();
+					return instance;
+				}
+			}
+		}
+
+		public static string RepoRoot
+		{
+			get
+			{
+				string dir = AppDomain.CurrentDomain.BaseDirectory;
+				while (!File.Exists(Path.Combine(dir, "Alteno.sln")))
+					dir = Path.GetDirectoryName(dir);
+				return dir;
+			}
+		}
+
+		private static int FreePort()
+		{
+			TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+			l.Start();
+			int port = ((IPEndPoint)l.LocalEndpoint).Port;
+			l.Stop();
+			return port;
+		}
+
+		private AppHost()
+		{
+			int http = FreePort(), push = FreePort();
+			ServerUrl = "http://127.0.0.1:" + http;
+			server = Process.Start(new ProcessStartInfo("mono", "stubs/server/bin/Debug/net48/ChatServer.exe " + http + " " + push)
+			{
+				WorkingDirectory = RepoRoot, UseShellExecute = false, RedirectStandardOutput = true
+			});
+			server.OutputDataReceived += (s, e) => { if (e.Data != null) lock (ServerLog) ServerLog.Add(e.Data); };
+			server.BeginOutputReadLine();
+			AppDomain.CurrentDomain.ProcessExit += (s, e) => { try { server.Kill(); } catch { } };
+			WaitFor(() => ServerSaid("listening"));
+
+			// The settings live in Mono's registry: start from none, as a new install.
+			Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree(@"Software\alteNo", false);
+			uiThread = new Thread(() =>
+			{
+				MethodInfo main = typeof(Alteno.Form.BaseForm).Assembly.EntryPoint;
+				main.Invoke(null, new object[] { new string[] { ServerUrl } });
+			});
+			uiThread.SetApartmentState(ApartmentState.STA);
+			uiThread.IsBackground = true;
+			uiThread.Start();
+		}
+
+		public bool ServerSaid(string text)
+		{
+			lock (ServerLog)
+				return ServerLog.Any(l => l.Contains(text));
+		}
+
+		public bool Exited
+		{
+			get { return !uiThread.IsAlive; }
+		}
+
+		/// <summary>
+		/// Polls until the condition holds; false after the timeout.
+		/// </summary>
+		public static bool WaitFor(Func<bool> condition, int milliseconds = 20000)
+		{
+			Stopwatch watch = Stopwatch.StartNew();
+			while (watch.ElapsedMilliseconds < milliseconds)
+			{
+				if (condition())
+					return true;
+				Thread.Sleep(100);
+			}
+			return condition();
+		}
+
+		/// <summary>
+		/// Runs on the program's UI thread (through an open form) and returns the result.
+		/// </summary>
+		public T Ui<T>(Func<T> f)
+		{
+			System.Windows.Forms.Form anchor = null;
+			WaitFor(() => (anchor = Application.OpenForms.Cast<System.Windows.Forms.Form>().FirstOrDefault(x => x.IsHandleCreated)) != null);
+			return (T)anchor.Invoke(f);
+		}
+
+		public void Ui(System.Action a)
+		{
+			Ui<object>(() => { a(); return null; });
+		}
+
+		/// <summary>
+		/// Waits for a visible form of the given type and returns it.
+		/// </summary>
+		public T Form<T>(Func<T, bool> where = null) where T : System.Windows.Forms.Form
+		{
+			T found = null;
+			WaitFor(() => (found = Ui(() => Application.OpenForms.OfType<T>().LastOrDefault(f => f.Visible && (where == null || where(f))))) != null);
+			Assert(found != null, "no open " + typeof(T).Name);
+			return found;
+		}
+
+		public bool IsOpen<T>() where T : System.Windows.Forms.Form
+		{
+			return Ui(() => Application.OpenForms.OfType<T>().Any(f => f.Visible));
+		}
+
+		/// <summary>
+		/// Clicks the soft-key or menu entry whose text is the resource text of the key.
+		/// </summary>
+		public void Click(System.Windows.Forms.Form form, string key)
+		{
+			string text = ResourceManager.Instance.GetResourceString(key);
+			form.BeginInvoke(new MethodInvoker(() =>
+			{
+				MenuItem item = Find(form.Menu.MenuItems, text);
+				Assert(item != null, "no menu item " + key + " on " + form.GetType().Name);
+				item.PerformClick();
+			}));
+		}
+
+		private static MenuItem Find(Menu.MenuItemCollection items, string text)
+		{
+			foreach (MenuItem item in items)
+			{
+				if (item.Text == text && item.Enabled)
+					return item;
+				MenuItem inner = Find(item.MenuItems, text);
+				if (inner != null)
+					return inner;
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// A private field of a screen (its text boxes and lists).
+		/// </summary>
+		public static T Field<T>(object owner, string name)
+		{
+			Type t = owner.GetType();
+			FieldInfo f = null;
+			while (f == null && t != null)
+			{
+				f = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+				t = t.BaseType;
+			}
+			return (T)f.GetValue(owner);
+		}
+
+		public void SetText(System.Windows.Forms.Form form, string field, string text)
+		{
+			Ui(() => Field<TextBox>(form, field).Text = text);
+		}
+
+		/// <summary>
+		/// The texts shown by a message screen (title and content).
+		/// </summary>
+		public string TextOf(Alteno.Form.MsgScrollForm form)
+		{
+			return Ui(() => Field<string>(form, "title") + "|" + Field<string>(form, "content"));
+		}
+
+		public static string Res(string key, params string[] args)
+		{
+			return ResourceManager.Instance.GetResourceString(key, args);
+		}
+
+		private static void Assert(bool condition, string message)
+		{
+			if (!condition)
+				throw new Xunit.Sdk.XunitException(message);
+		}
+	}
+}
