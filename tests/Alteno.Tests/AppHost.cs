@@ -84,10 +84,13 @@ namespace Alteno.Tests
 			uiThread.Start();
 		}
 
-		public bool ServerSaid(string text)
+		/// <summary>
+		/// Whether one line of the server's log holds all the parts.
+		/// </summary>
+		public bool ServerSaid(params string[] parts)
 		{
 			lock (ServerLog)
-				return ServerLog.Any(l => l.Contains(text));
+				return ServerLog.Any(l => parts.All(l.Contains));
 		}
 
 		public bool Exited
@@ -133,6 +136,9 @@ namespace Alteno.Tests
 			T found = null;
 			WaitFor(() => (found = Ui(() => Application.OpenForms.OfType<T>().LastOrDefault(f => f.Visible && (where == null || where(f))))) != null);
 			Assert(found != null, "no open " + typeof(T).Name);
+			// Let the screen finish its Load, which may fill its fields.
+			Thread.Sleep(300);
+			Ui(() => found.Visible);
 			return found;
 		}
 
@@ -166,6 +172,23 @@ namespace Alteno.Tests
 					return inner;
 			}
 			return null;
+		}
+
+		/// <summary>
+		/// Presses a button of a screen (a private field).
+		/// </summary>
+		public void Press(System.Windows.Forms.Form form, string button)
+		{
+			form.BeginInvoke(new MethodInvoker(() => Field<Button>(form, button).PerformClick()));
+		}
+
+		/// <summary>
+		/// Waits for the notice whose text is the resource text of the key.
+		/// </summary>
+		public Alteno.Form.NotificationForm Notice(string key, params string[] args)
+		{
+			string text = Res(key, args);
+			return Form<Alteno.Form.NotificationForm>(f => Field<string>(f, "content") == text);
 		}
 
 		/// <summary>

@@ -1,9 +1,10 @@
 using System.Collections.Generic;
 using System.Linq;
+using Xunit;
 using Xunit.Abstractions;
 using Xunit.Sdk;
 
-[assembly: Xunit.TestCollectionOrderer("Alteno.Tests.CollectionByNameOrderer", "Alteno.Tests")]
+[assembly: TestCollectionOrderer("Alteno.Tests.CollectionByNameOrderer", "Alteno.Tests")]
 
 namespace Alteno.Tests
 {

@@ -1,3 +1,4 @@
+using System.Linq;
 using Alteno.Form;
 using Alteno.Framework;
 using Xunit;
@@ -15,7 +16,7 @@ namespace Alteno.Tests
 		private static AppHost App { get { return AppHost.Instance; } }
 
 		[Fact]
-		public void J01_FirstLaunchShowsTermsAndIntroThenSignInOrCreate()
+		public void S01_J1_FirstLaunchShowsTermsAndIntroThenSignInOrCreate()
 		{
 			TermsOfServiceForm terms = App.Form<TermsOfServiceForm>();
 			Assert.Contains(AppHost.Res("tos_title"), App.TextOf(terms));
@@ -26,6 +27,178 @@ namespace Alteno.Tests
 			App.Form<SignInOrCreateAccountForm>();
 			Assert.True(AppHost.WaitFor(() => !App.IsOpen<SignInForm>()));
 			Assert.NotEqual("", ConfigManager.Instance.FirstTime);
+		}
+
+		[Fact]
+		public void S02_J4_CreateAccountRefusesATakenNameThenOpensTheContactList()
+		{
+			new Peer(App.ServerUrl, "bob001", "secret1", true);
+			App.Press(App.Form<SignInOrCreateAccountForm>(), "cmdCreateAccount");
+			App.Click(App.Form<TermsOfServiceForm>(), "cmd_agree");
+			CreateAccountDialogForm create = App.Form<CreateAccountDialogForm>();
+			App.SetText(create, "txtUserName", "bob001");
+			App.SetText(create, "txtPassword", "secret1");
+			App.SetText(create, "txtRetype", "secret1");
+			App.Click(create, "cmd_create_acct");
+			App.Click(App.Notice("note_im_name_unavailable", "bob001"), "cmd_ok");
+
+			App.SetText(create, "txtUserName", "alice01");
+			App.Click(create, "cmd_create_acct");
+			App.Click(App.Notice("note_acct_created", "alice01"), "cmd_ok");
+			App.Form<ContactsListForm>();
+			Assert.True(App.ServerSaid("account alice01 created"));
+			Assert.Equal("alice01", ConfigManager.Instance.Username);
+		}
+
+		[Fact]
+		public void S03_J9_MobileNumberCheckRefusesLettersThenSetsTheForwardNumber()
+		{
+			MobileNumberVerificationForm check = App.Form<MobileNumberVerificationForm>();
+			App.SetText(check, "mobileNumberTextBox", "abc");
+			App.Click(check, "cmd_continue");
+			App.Form<NotificationForm>();
+			Assert.True(App.IsOpen<MobileNumberVerificationForm>());
+			App.Click(App.Form<NotificationForm>(), "cmd_ok");
+
+			App.SetText(check, "mobileNumberTextBox", "+44 20 7946 0958");
+			App.Click(check, "cmd_continue");
+			Assert.True(AppHost.WaitFor(() => App.ServerSaid("set_call_fwd.pl")));
+			Assert.Equal("+442079460958", ConfigManager.Instance.ForwardNumber);
+		}
+
+		private static ContactsListForm Contacts { get { return App.Form<ContactsListForm>(); } }
+
+		/// <summary>
+		/// The names the contact list shows on a tab (0 all, 1 online, 2 phone-out).
+		/// </summary>
+		private static string[] Shown(int tab)
+		{
+			return App.Ui(() =>
+			{
+				ContactsListForm list = Contacts;
+				list.NaviBar.SelectedIndex = tab;
+				string field = new[] { "allContactsListView", "onlineContactsListView", "skypeOutContactsListView" }[tab];
+				return AppHost.Field<Alteno.Component.ContactsListView>(list, field).Items.Cast<Alteno.Model.Contacts>()
+					.Select(c => c.SkypeName + ":" + c.Status).ToArray();
+			});
+		}
+
+		[Fact]
+		public void S04_J13_AddContactRefusesAnEmptyNameThenSendsTheRequest()
+		{
+			App.Click(Contacts, "cmd_contact_add");
+			SkypeContactAddForm add = App.Form<SkypeContactAddForm>();
+			App.Click(add, "cmd_add");
+			App.Click(App.Notice("note_empty_im_name"), "cmd_ok");
+			App.SetText(add, "txtName", "bob001");
+			App.SetText(add, "txtMsg", "Hi Bob, it is Alice");
+			App.Click(add, "cmd_add");
+			Assert.True(AppHost.WaitFor(() => App.ServerSaid("addbuddy.pl [alice01]", "buddy=bob001 msg=Hi Bob, it is Alice")));
+			Assert.Contains("bob001:PENDING", Shown(0));
+		}
+
+		[Fact]
+		public void S05_J10_J11_TabsShowContactsAsTheServerReportsThem()
+		{
+			Peer bob = new Peer(App.ServerUrl, "bob001", "secret1", false);
+			bob.Do("auth.pl?id=alice01&resp=11");
+			App.Click(Contacts, "cmd_refresh");
+			Assert.True(AppHost.WaitFor(() => Shown(0).Contains("bob001:ONLINE")));
+			Assert.Contains("bob001:ONLINE", Shown(1));
+			Assert.Empty(Shown(2));
+
+			// A change of the contact's presence reaches the list by push.
+			bob.Do("change_own_state.pl?status=AWAY");
+			Assert.True(AppHost.WaitFor(() => Shown(0).Contains("bob001:AWAY")));
+		}
+
+		[Fact]
+		public void S06_J17_AuthorizationRequestIsAcceptedFromItsScreen()
+		{
+			Peer carol = new Peer(App.ServerUrl, "carol01", "secret1", true);
+			carol.Do("addbuddy.pl?buddy=alice01&msg=Hello%20Alice");
+			AuthorizationRequestForm request = App.Form<AuthorizationRequestForm>();
+			Assert.Contains("Hello Alice", App.TextOf(request));
+			App.Click(request, "cmd_accept");
+			App.Click(App.Notice("note_contact_added", "carol01"), "cmd_ok");
+			Assert.True(AppHost.WaitFor(() => App.ServerSaid("auth.pl [alice01]", "id=carol01 resp=11")));
+			Assert.True(AppHost.WaitFor(() => Shown(0).Contains("carol01:ONLINE")));
+		}
+
+		[Fact]
+		public void S07_J14_J15_PhoneOutNumberIsCheckedAddedAndEdited()
+		{
+			App.Click(Contacts, "cmd_phoneout_add");
+			SkypeOutNumberAddForm add = App.Form<SkypeOutNumberAddForm>();
+			App.SetText(add, "txtNumber", "12ab");
+			App.Click(add, "cmd_save");
+			App.Click(App.Form<NotificationForm>(), "cmd_ok");
+			App.SetText(add, "txtNumber", "+44 20 7946 0001");
+			App.SetText(add, "txtName", "Mum");
+			App.Click(add, "cmd_save");
+			Assert.True(AppHost.WaitFor(() => App.ServerSaid("addbuddy.pl [alice01]", "buddy=+442079460001 dname=Mum")));
+			Assert.True(AppHost.WaitFor(() => Shown(2).Length == 1 && Shown(2)[0].StartsWith("+442079460001:SKYPEOUT")));
+			// The next list from the server reports the new number (it would overwrite an edit made before it).
+			Assert.True(AppHost.WaitFor(() => App.ServerSaid("buddy_txt_list.pl [alice01]", "%2B442079460001:Mum")));
+
+			App.Ui(() => AppHost.Field<Alteno.Component.ContactsListView>(Contacts, "skypeOutContactsListView").SelectedIndex = 0);
+			App.Click(Contacts, "cmd_phoneout_edit");
+			SkypeOutNumberAddForm edit = App.Form<SkypeOutNumberAddForm>();
+			App.SetText(edit, "txtName", "Mother");
+			App.Click(edit, "cmd_save");
+			Assert.True(AppHost.WaitFor(() => App.ServerSaid("addbuddy.pl [alice01]", "buddy=+442079460001 dname=Mother")));
+			Assert.True(AppHost.WaitFor(() => Alteno.Model.DataRepository.Instance.BuddyList.FetchBuddy("+442079460001").FullName == "Mother"));
+		}
+
+		[Fact]
+		public void S08_J18_BalanceShowsTheCreditTheServerReported()
+		{
+			App.Click(Contacts, "cmd_phoneout_balance");
+			App.Click(App.Notice("note_skypeout_balance_info", "€10.00"), "cmd_done");
+		}
+
+		[Fact]
+		public void S09_J20_OwnPresenceChangeReachesOtherUsers()
+		{
+			App.Click(Contacts, "cmd_status_change");
+			ListQueryForm query = App.Form<ListQueryForm>();
+			App.Ui(() => AppHost.Field<Alteno.Component.ListBoxEx>(query, "listView").SelectedIndex = 1);
+			App.Click(query, "cmd_select");
+			Assert.True(AppHost.WaitFor(() => App.ServerSaid("change_own_state.pl [alice01]", "status=AWAY")));
+			Peer bob = new Peer(App.ServerUrl, "bob001", "secret1", false);
+			Assert.Contains("buddy=alice01:alice01:alice01:AWAY", bob.Do("buddy_txt_list.pl?full=1"));
+			Assert.Equal(Alteno.Model.PresenceStatus.Status.AWAY, Alteno.Model.DataRepository.Instance.SelfInfo.Status);
+		}
+
+		[Fact]
+		public void S10_J21_SettingsAreSavedAndReadBack()
+		{
+			App.Click(Contacts, "cmd_settings");
+			SettingDialogForm settings = App.Form<SettingDialogForm>();
+			App.SetText(settings, "txtPhoneNo", "+44 20 7946 0002");
+			App.Ui(() => AppHost.Field<System.Windows.Forms.ComboBox>(settings, "cbxIsAtSgIn").SelectedIndex = 0);
+			App.Click(settings, "cmd_done");
+			Assert.True(AppHost.WaitFor(() => App.ServerSaid("set_call_fwd.pl [alice01]", "nbr=+442079460002")));
+			Assert.Equal("Y", ConfigManager.Instance.IsAutoLogin);
+			Assert.Equal("+44 20 7946 0002", ConfigManager.Instance.ShowNumber);
+
+			App.Click(Contacts, "cmd_settings");
+			settings = App.Form<SettingDialogForm>();
+			Assert.Equal("+44 20 7946 0002", App.Ui(() => AppHost.Field<System.Windows.Forms.TextBox>(settings, "txtPhoneNo").Text));
+			App.Click(settings, "cmd_cancel");
+		}
+
+		[Fact]
+		public void S11_J22_J23_AboutAndHelpOpenFromTheContactList()
+		{
+			App.Click(Contacts, "cmd_about");
+			AboutDialogForm about = App.Form<AboutDialogForm>();
+			App.Click(about, "cmd_done");
+			Assert.True(AppHost.WaitFor(() => !App.IsOpen<AboutDialogForm>()));
+
+			App.Click(Contacts, "cmd_help");
+			Assert.True(AppHost.WaitFor(() => App.ServerSaid("getHelp.pl", "lang=EN")));
+			Assert.True(AppHost.WaitFor(() => !App.IsOpen<ProgressForm>()));
 		}
 	}
 }
