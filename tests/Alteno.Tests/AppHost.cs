@@ -148,11 +148,14 @@ namespace Alteno.Tests
 		}
 
 		/// <summary>
-		/// Clicks the soft-key or menu entry whose text is the resource text of the key.
+		/// Clicks the soft-key or menu entry whose text is the resource text of the key (or the
+		/// key itself, for entries that show stored text).
 		/// </summary>
 		public void Click(System.Windows.Forms.Form form, string key)
 		{
 			string text = ResourceManager.Instance.GetResourceString(key);
+			if (text == "")
+				text = key;
 			form.BeginInvoke(new MethodInvoker(() =>
 			{
 				MenuItem item = Find(form.Menu.MenuItems, text);
@@ -167,6 +170,9 @@ namespace Alteno.Tests
 			{
 				if (item.Text == text && item.Enabled)
 					return item;
+				// Opening a menu fills it, as when the user opens it.
+				if (item.MenuItems.Count > 0)
+					typeof(MenuItem).GetMethod("OnPopup", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(item, new object[] { EventArgs.Empty });
 				MenuItem inner = Find(item.MenuItems, text);
 				if (inner != null)
 					return inner;

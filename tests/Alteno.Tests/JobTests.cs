@@ -141,7 +141,7 @@ namespace Alteno.Tests
 			// The next list from the server reports the new number (it would overwrite an edit made before it).
 			Assert.True(AppHost.WaitFor(() => App.ServerSaid("buddy_txt_list.pl [alice01]", "%2B442079460001:Mum")));
 
-			App.Ui(() => AppHost.Field<Alteno.Component.ContactsListView>(Contacts, "skypeOutContactsListView").SelectedIndex = 0);
+			Select(2, "+442079460001");
 			App.Click(Contacts, "cmd_phoneout_edit");
 			SkypeOutNumberAddForm edit = App.Form<SkypeOutNumberAddForm>();
 			App.SetText(edit, "txtName", "Mother");
@@ -199,6 +199,104 @@ namespace Alteno.Tests
 			App.Click(Contacts, "cmd_help");
 			Assert.True(AppHost.WaitFor(() => App.ServerSaid("getHelp.pl", "lang=EN")));
 			Assert.True(AppHost.WaitFor(() => !App.IsOpen<ProgressForm>()));
+		}
+
+		private static ChatForm Chat { get { return App.Form<ChatForm>(); } }
+
+		/// <summary>
+		/// The lines the chat screen shows, as "from: text".
+		/// </summary>
+		private static string[] ChatLines()
+		{
+			return App.Ui(() => AppHost.Field<System.Collections.CollectionBase>(AppHost.Field<object>(Chat, "chatMessage"), "listItems")
+				.Cast<Alteno.Component.AltenoChatListBox.ChatListItem>()
+				.Select(i => i.FromText + ": " + string.Join(" ", i.InputMessageList.Cast<object>())).ToArray());
+		}
+
+		/// <summary>
+		/// Shows the tab (0 all, 1 online, 2 phone-out) and selects the contact on it.
+		/// </summary>
+		private static void Select(int tab, string name)
+		{
+			App.Ui(() =>
+			{
+				Contacts.NaviBar.SelectedIndex = tab;
+				string field = new[] { "allContactsListView", "onlineContactsListView", "skypeOutContactsListView" }[tab];
+				Alteno.Component.ContactsListView list = AppHost.Field<Alteno.Component.ContactsListView>(Contacts, field);
+				list.SelectedIndex = ((Alteno.Model.ContactsList)list.Items).searchContact(name);
+			});
+		}
+
+		[Fact]
+		public void S12_J29_J31_J32_ChatIsOpenedAndMessagesGoBothWays()
+		{
+			Select(0, "bob001");
+			App.Click(Contacts, "cmd_contact_chat");
+			ChatForm chat = Chat;
+			Assert.True(AppHost.WaitFor(() => App.ServerSaid("createChatRoom.pl [alice01]", "target=bob001")));
+
+			// An empty message is not sent.
+			App.Click(chat, "cmd_chat_send");
+			App.SetText(chat, "msgInput", "Hello Bob");
+			App.Click(chat, "cmd_chat_send");
+			Assert.True(AppHost.WaitFor(() => App.ServerSaid("send_txt.pl [alice01]", "message=Hello Bob")));
+			Assert.False(App.ServerSaid("send_txt.pl [alice01]", "message= "));
+
+			Peer bob = new Peer(App.ServerUrl, "bob001", "secret1", false);
+			bob.Do("send_txt.pl?chatroom=alice01&message=Hi%20Alice");
+			Assert.True(AppHost.WaitFor(() => ChatLines().Any(l => l.Contains("Hi Alice"))));
+			Assert.Contains(ChatLines(), l => l.Contains("Hello Bob"));
+		}
+
+		[Fact]
+		public void S13_J33_TopicIsSetThroughItsQuery()
+		{
+			App.Click(Chat, "cmd_chat_topic");
+			TextInputQueryForm query = App.Form<TextInputQueryForm>();
+			App.SetText(query, "inputBox", "Lunch on Friday");
+			App.Click(query, "cmd_save");
+			Assert.True(AppHost.WaitFor(() => App.ServerSaid("changeChatTopic.pl [alice01]", "topic=Lunch on Friday")));
+		}
+
+		[Fact]
+		public void S14_J38_TemplatesAreEditedAndInserted()
+		{
+			App.Click(Chat, "templates_edit_title");
+			EditTemplatesDialog edit = App.Form<EditTemplatesDialog>();
+			App.Ui(() => AppHost.Field<System.Windows.Forms.TextBox[]>(edit, "textBoxes")[0].Text = "");
+			App.Click(edit, "cmd_done");
+			App.Click(App.Notice("note_empty_template_message"), "cmd_ok");
+			App.Ui(() => AppHost.Field<System.Windows.Forms.TextBox[]>(edit, "textBoxes")[0].Text = "See you soon");
+			App.Click(edit, "cmd_done");
+			Assert.True(AppHost.WaitFor(() => !App.IsOpen<EditTemplatesDialog>()));
+			Assert.Equal("See you soon", ConfigManager.Instance.ChatTemplate1);
+
+			App.SetText(Chat, "msgInput", "");
+			App.Click(Chat, "See you soon");
+			Assert.True(AppHost.WaitFor(() => App.Ui(() => AppHost.Field<System.Windows.Forms.TextBox>(Chat, "msgInput").Text) == "See you soon"));
+		}
+
+		[Fact]
+		public void S15_J39_J40_EmoticonAndClipboardEditTheMessage()
+		{
+			ChatForm chat = Chat;
+			App.SetText(chat, "msgInput", "");
+			App.Click(chat, "cmd_insert_emoticon");
+			Assert.True(AppHost.WaitFor(() => App.Ui(() => AppHost.Field<System.Windows.Forms.Control>(chat, "altenoIconGrid1").Visible)));
+			App.Ui(() => AppHost.Field<System.Windows.Forms.MenuItem>(chat, "ItemEmotSelect").PerformClick());
+			Assert.True(AppHost.WaitFor(() => App.Ui(() => AppHost.Field<System.Windows.Forms.TextBox>(chat, "msgInput").Text) != ""));
+			string emoticon = App.Ui(() => AppHost.Field<System.Windows.Forms.TextBox>(chat, "msgInput").Text);
+
+			App.Ui(() =>
+			{
+				System.Windows.Forms.TextBox input = AppHost.Field<System.Windows.Forms.TextBox>(chat, "msgInput");
+				input.SelectAll();
+				AppHost.Field<System.Windows.Forms.MenuItem>(chat, "menuItemCut").PerformClick();
+				AppHost.Field<System.Windows.Forms.MenuItem>(chat, "menuItemPaste").PerformClick();
+				AppHost.Field<System.Windows.Forms.MenuItem>(chat, "menuItemPaste").PerformClick();
+			});
+			Assert.Equal(emoticon + emoticon, App.Ui(() => AppHost.Field<System.Windows.Forms.TextBox>(chat, "msgInput").Text));
+			App.SetText(chat, "msgInput", "");
 		}
 	}
 }
