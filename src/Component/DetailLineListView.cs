@@ -184,10 +184,11 @@ namespace Alteno.Component
 			}
 			set
 			{
-				// Values above vs.Maximum are dropped and only clear blankIndex. Handlers run
+				// Values past the last item are dropped and only clear blankIndex. Handlers run
 				// before blankIndex is updated, and OnSelectedIndexChanged is not called from
-				// here.
-				if (value <= vs.Maximum)
+				// here. vs.Maximum lags behind a new Items list (under Mono it stays -1 after an
+				// empty one), so the first item of a new list could not be selected.
+				if (value < items.Count)
 				{
 					selectedIndex = value;
 					if (SelectedIndexChanged != null)
@@ -219,14 +220,17 @@ namespace Alteno.Component
 		{
 			// Items can be replaced, so the range is taken again from the current count.
 			vs.Maximum = items.Count - 1;
+			// Mono lowers Minimum and Value to -1 for an empty list and keeps them there, and throws where the
+			// phone's scroll bar keeps Value in range; painting starts at row Value.
+			vs.Minimum = Math.Min(0, vs.Maximum);
 			if (index < vs.Value)
-				vs.Value = index;
+				vs.Value = Math.Max(vs.Minimum, index);
 			else
 				if (index >= vs.Value + this.DrawCount)
 			{
 				// Scrolls so the index becomes the last visible row. DrawCount 5 and index 9 give
 				// Value 5.
-				vs.Value = index - this.DrawCount + 1;
+				vs.Value = Math.Min(vs.Maximum, index - this.DrawCount + 1);
 			}
 		}
 		protected override void OnKeyDown(KeyEventArgs e)
@@ -367,7 +371,8 @@ namespace Alteno.Component
 		
 			int idxEnd = Math.Min(this.Items.Count,VScrollBar.Value + jdxEnd);
 
-			for (int idx = VScrollBar.Value; idx < idxEnd; idx ++)
+			// Mono leaves Value at -1 once a list is emptied (a quick search with no match), and there is no row -1.
+			for (int idx = Math.Max(0, VScrollBar.Value); idx < idxEnd; idx ++)
 			{
                 if (idx == SelectedIndex)
                 {

@@ -1644,6 +1644,9 @@ namespace Alteno.Engine
 			isLoggedIn = false;
 
             isStopDownload = true;
+            // Without this the push channel keeps reconnecting with the ended session until the next
+            // sign-in; a good buddy reply enables it again.
+            PushHandling.Instance.DisablePushHandling();
 			if(null != properties)
 			{
 				properties.ClearRegistrationInfo();
@@ -1713,6 +1716,8 @@ namespace Alteno.Engine
 				theList.RemoveBuddy(iNewBuddyname);
 
 				resp.Status = ActionResponse.ResponseStatus.ADD_CONTACT_FAILED;
+				// The form removes the contact again and names it in its notice from ExtMessage.
+				resp.ExtMessage = iNewBuddyname;
 				((IDefaultHandlerInterface)iResponseHandler).ProcessResponse(resp);
 			}
 			else
@@ -1747,7 +1752,12 @@ namespace Alteno.Engine
             }
 
             if (isRemove)
-                ((IDefaultHandlerInterface)iResponseHandler).ProcessResponse(CreateActionResponse(PrepareUrl.HttpStates.HTTP_STATE_REMOVE_CONTACT, iResult));
+            {
+                // The form names the removed contact in its notice, or puts it back, from ExtMessage.
+                ActionResponse removeRsp = CreateActionResponse(PrepareUrl.HttpStates.HTTP_STATE_REMOVE_CONTACT, iResult);
+                removeRsp.ExtMessage = iRemovedBuddy;
+                ((IDefaultHandlerInterface)iResponseHandler).ProcessResponse(removeRsp);
+            }
             else
             {
                 ((IDefaultHandlerInterface)iResponseHandler).ProcessResponse(CreateActionResponse(PrepareUrl.HttpStates.HTTP_STATE_EDIT_REMOVE_SKYPE_OUT, iResult));

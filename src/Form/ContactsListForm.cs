@@ -2035,7 +2035,7 @@ namespace Alteno.Form
             {
                 actionType = ContactsListForm.ActionType.DIAL_NUMBER_ACTION;
                 CancelPacker cancelPacker = new CancelPacker(DateTime.Now.Ticks, false);
-                AlteNoEngine.Instance.Call((Contacts)data, this, cancelPacker, DataRepository.Instance.IsPhoneBookNum);
+                AlteNoEngine.Instance.Call(data.SkypeName, this, data, cancelPacker, DataRepository.Instance.IsPhoneBookNum);
                 string text1 = ResourceManager.Instance.GetResourceString("note_calling", new string[] { data.SkypeName });
                 this.ShowProcess(text1, cancelPacker);
             }

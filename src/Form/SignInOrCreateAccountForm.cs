@@ -295,6 +295,27 @@ namespace Alteno.Form
             this.ShowProcess(ResourceManager.Instance.GetResourceString("note_launching_help"), canceler);
         }
 
+        /// <summary>
+        /// The help reply closes the progress and opens the help page.
+        /// </summary>
+        public override void ProcessResponse(HelpResponse helpResponse)
+        {
+            CloseProcess();
+            if (helpResponse.OK)
+                HelpUtil.exec(helpResponse.WebUrl, null);
+        }
+
+        /// <summary>
+        /// A help request that failed comes back here; the progress closes and the reason is shown.
+        /// </summary>
+        public override void ProcessResponse(ActionResponse serverResponse)
+        {
+            base.ProcessResponse(serverResponse);
+            CloseProcess();
+            if (serverResponse.Status != ActionResponse.ResponseStatus.SESSION_EXPIRED)
+                this.Invoke(new EventHandler(delegate { new NotificationForm().AlertErrorMessage("", serverResponse.Message); }));
+        }
+
         private void menuItemExit_Click(object sender, System.EventArgs e)
         {
             Application.Exit();

@@ -25,9 +25,9 @@ namespace Alteno.Framework
             // Each string gets a null terminator and is pinned, so the address passed to native
             // code stays valid during the call.
             GCHandle fileHandle = GCHandle.Alloc((file + '\0').ToCharArray(), GCHandleType.Pinned);
-            // Adds 4 to the array's pinned address to get its first character, and truncates the
-            // pointer to 32 bits.
-            info.lpFile = (IntPtr)((int)fileHandle.AddrOfPinnedObject() + 4);
+            // Mono's pinned address is already the first character (on the phone 4 was added to skip
+            // the array's length), and a 64-bit pointer does not fit in an int.
+            info.lpFile = fileHandle.AddrOfPinnedObject();
 
             // 1 shows the opened window normally.
             info.nShow = 1;
@@ -35,7 +35,7 @@ namespace Alteno.Framework
             if (args != null)
             {
                 paramHandle = GCHandle.Alloc((args + '\0').ToCharArray(), GCHandleType.Pinned);
-                info.lpParameters = (IntPtr)((int)paramHandle.AddrOfPinnedObject() + 4);
+                info.lpParameters = paramHandle.AddrOfPinnedObject();
             }
             GCHandle dirHandle = new GCHandle();
 

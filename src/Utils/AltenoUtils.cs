@@ -19,11 +19,10 @@ namespace Alteno.Utils
 
         #region finals
         /// <summary>
-        /// Status-to-image tables read by GetBuddyStateImage; no assignment of these fields appears
-        /// here, so a lookup on an unset table throws rather than falling back.
+        /// Status-to-image tables read by GetBuddyStateImage.
         /// </summary>
-        static Hashtable htForegroundBuddyState;
-        static Hashtable htBackgroundBuddyState;
+        static Hashtable htForegroundBuddyState = InitForegroundBuddyStateImage();
+        static Hashtable htBackgroundBuddyState = InitBackgroundBuddyStateImage();
         /// <summary>
         /// Epoch base for chat timestamps; a public static field, so anything that reassigns it
         /// shifts every converted time.

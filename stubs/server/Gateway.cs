@@ -203,7 +203,8 @@ namespace ChatServer
             sessions[s.Key] = s;
             if (refusal == null) u.State = "ONLINE";
             Log("session " + s.Key + " for " + name + (refusal == null ? "" : " refused with status " + refusal));
-            string fwd = refusal == null ? u.Fwd : "";
+            // A refused session echoes the sent number: the client stores whatever fwdnbr comes back.
+            string fwd = refusal == null ? u.Fwd : sentFwd.Trim();
             string match = refusal != null || (fwd != "" && fwd == sentFwd.Trim()) ? "1" : "0";
             return "status=good&key=" + s.Key + "&baseurl=" + BaseUrl + "&dial=" + AccessNumber + "&fwdnbr=" + Enc(fwd).Replace("%2B", "+")
                 + "&match=" + match + "&ver=1.0&pushurl=" + PushUrl;
