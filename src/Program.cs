@@ -31,12 +31,13 @@ namespace Alteno
 			BaseForm mainForm = FormManager.Instance.GetBaseForm(ActionMappingManager.Instance.GetActionMapping("MAIN", "NO", ""));
 			// Mono: Application.Exit inside a dialog (the first-launch screens, the expired-session notice)
 			// ends only that dialog's loop and disposes every form, so the loops around it would wait for
-			// ever; the process is ended if Run has not returned a little later.
+			// ever; the process (when it is this program's own) is ended if Run has not returned a little
+			// later.
 			bool ended = false;
 			mainForm.FormClosing += delegate(object s, FormClosingEventArgs e)
 			{
 				if (e.CloseReason == CloseReason.ApplicationExitCall)
-					new System.Threading.Thread(delegate() { System.Threading.Thread.Sleep(3000); if (!ended) Environment.Exit(0); }) { IsBackground = true }.Start();
+					new System.Threading.Thread(delegate() { System.Threading.Thread.Sleep(3000); if (!ended && System.Reflection.Assembly.GetEntryAssembly() == typeof(Program).Assembly) Environment.Exit(0); }) { IsBackground = true }.Start();
 			};
 			// Mono: Application.Exit inside the main form's Load (leaving the first-launch screens) disposes
 			// the form while Run is still showing it, and Run then fails on it.

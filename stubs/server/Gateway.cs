@@ -388,7 +388,8 @@ namespace ChatServer
             string to = c?.Key, shown = c?.Name;
             foreach (string n in new[] { dest, name }.Where(n => to == null && n != "" && n != "-1"))
             {
-                string number = n.TrimStart('+', ' ');
+                // A dialled number may come as typed, with spaces and the like between the digits.
+                string number = new string(n.Where(ch => !" -()/.".Contains(ch)).ToArray()).TrimStart('+');
                 if (Find(n) != null) to = shown = Find(n).Name;
                 else if (number.Length > 0 && number.All(char.IsDigit)) to = shown = "+" + number;
             }

@@ -89,13 +89,22 @@ namespace Alteno.Tests
 		/// </summary>
 		public bool ServerSaid(params string[] parts)
 		{
-			lock (ServerLog)
-				return ServerLog.Any(l => parts.All(l.Contains));
+			return ServerSaidSince(0, parts);
 		}
 
-		public bool Exited
+		/// <summary>
+		/// The same, among the lines after the mark (a count of lines taken earlier).
+		/// </summary>
+		public bool ServerSaidSince(int mark, params string[] parts)
 		{
-			get { return !uiThread.IsAlive; }
+			lock (ServerLog)
+				return ServerLog.Skip(mark).Any(l => parts.All(l.Contains));
+		}
+
+		public int Mark()
+		{
+			lock (ServerLog)
+				return ServerLog.Count;
 		}
 
 		/// <summary>
@@ -131,14 +140,13 @@ namespace Alteno.Tests
 		/// <summary>
 		/// Waits for a visible form of the given type and returns it.
 		/// </summary>
-		public T Form<T>(Func<T, bool> where = null) where T : System.Windows.Forms.Form
+		public T Form<T>(Func<T, bool> where = null, int milliseconds = 20000) where T : System.Windows.Forms.Form
 		{
 			T found = null;
-			WaitFor(() => (found = Ui(() => Application.OpenForms.OfType<T>().LastOrDefault(f => f.Visible && (where == null || where(f))))) != null);
+			// A screen counts once it has been shown, after its Load filled its fields (Mono's flag).
+			FieldInfo shown = typeof(System.Windows.Forms.Form).GetField("shown_raised", BindingFlags.Instance | BindingFlags.NonPublic);
+			WaitFor(() => (found = Ui(() => Application.OpenForms.OfType<T>().LastOrDefault(f => f.Visible && (bool)shown.GetValue(f) && (where == null || where(f))))) != null, milliseconds);
 			Assert(found != null, "no open " + typeof(T).Name);
-			// Let the screen finish its Load, which may fill its fields.
-			Thread.Sleep(300);
-			Ui(() => found.Visible);
 			return found;
 		}
 
@@ -162,6 +170,21 @@ namespace Alteno.Tests
 				Assert(item != null, "no menu item " + key + " on " + form.GetType().Name);
 				item.PerformClick();
 			}));
+			// A notice closes on either soft key, and a progress note behind it closes with the
+			// reply; the next step waits for both, as a user would.
+			if (form is Alteno.Form.NotificationForm)
+			{
+				WaitFor(() => Ui(() => !form.Visible));
+				WaitFor(() => !IsOpen<Alteno.Form.ProgressForm>());
+			}
+		}
+
+		/// <summary>
+		/// Clicks a menu entry named by its field, where two entries show the same text.
+		/// </summary>
+		public void ClickItem(System.Windows.Forms.Form form, string field)
+		{
+			form.BeginInvoke(new MethodInvoker(() => Field<MenuItem>(form, field).PerformClick()));
 		}
 
 		private static MenuItem Find(Menu.MenuItemCollection items, string text)
@@ -189,12 +212,23 @@ namespace Alteno.Tests
 		}
 
 		/// <summary>
+		/// Types a character into a control, as the phone's keypad does.
+		/// </summary>
+		public void Type(Control control, char key)
+		{
+			Ui(() => typeof(Control).GetMethod("OnKeyPress", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { new KeyPressEventArgs(key) }));
+		}
+
+		/// <summary>
 		/// Waits for the notice whose text is the resource text of the key.
 		/// </summary>
 		public Alteno.Form.NotificationForm Notice(string key, params string[] args)
 		{
+			// Without the arguments, the text up to its first placeholder.
 			string text = Res(key, args);
-			return Form<Alteno.Form.NotificationForm>(f => Field<string>(f, "content") == text);
+			if (args.Length == 0 && text.Contains("{"))
+				text = text.Substring(0, text.IndexOf('{'));
+			return Form<Alteno.Form.NotificationForm>(f => Field<string>(f, "content").StartsWith(text));
 		}
 
 		/// <summary>

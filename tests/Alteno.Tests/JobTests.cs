@@ -56,9 +56,8 @@ namespace Alteno.Tests
 			MobileNumberVerificationForm check = App.Form<MobileNumberVerificationForm>();
 			App.SetText(check, "mobileNumberTextBox", "abc");
 			App.Click(check, "cmd_continue");
-			App.Form<NotificationForm>();
+			App.Click(App.Notice("note_tel_number_contains_letter"), "cmd_ok");
 			Assert.True(App.IsOpen<MobileNumberVerificationForm>());
-			App.Click(App.Form<NotificationForm>(), "cmd_ok");
 
 			App.SetText(check, "mobileNumberTextBox", "+44 20 7946 0958");
 			App.Click(check, "cmd_continue");
@@ -117,7 +116,8 @@ namespace Alteno.Tests
 		{
 			Peer carol = new Peer(App.ServerUrl, "carol01", "secret1", true);
 			carol.Do("addbuddy.pl?buddy=alice01&msg=Hello%20Alice");
-			AuthorizationRequestForm request = App.Form<AuthorizationRequestForm>();
+			// The contact list looks for waiting requests every 30 seconds.
+			AuthorizationRequestForm request = App.Form<AuthorizationRequestForm>(null, 60000);
 			Assert.Contains("Hello Alice", App.TextOf(request));
 			App.Click(request, "cmd_accept");
 			App.Click(App.Notice("note_contact_added", "carol01"), "cmd_ok");
@@ -297,6 +297,236 @@ namespace Alteno.Tests
 			});
 			Assert.Equal(emoticon + emoticon, App.Ui(() => AppHost.Field<System.Windows.Forms.TextBox>(chat, "msgInput").Text));
 			App.SetText(chat, "msgInput", "");
+		}
+
+		/// <summary>
+		/// The server's reply to the call was handled: the phone dialled its access number (the
+		/// stand-in prints it) and the progress note closed.
+		/// </summary>
+		private static void AssertCalled(string name)
+		{
+			Assert.True(AppHost.WaitFor(() => Alteno.Model.DataRepository.Instance.LastCallDialName == name));
+			Assert.True(AppHost.WaitFor(() => !App.IsOpen<ProgressForm>()));
+		}
+
+		[Fact]
+		public void S16_J34_J26_ParticipantIsCalledFromTheParticipantList()
+		{
+			int mark = App.Mark();
+			App.Click(Chat, "cmd_chat_participants");
+			ParticipantListForm participants = App.Form<ParticipantListForm>();
+			Assert.Equal(new[] { "bob001" }, App.Ui(() => AppHost.Field<Alteno.Component.ContactsListView>(participants, "participantsView").Items
+				.Cast<Alteno.Model.Contacts>().Select(c => c.SkypeName).ToArray()));
+			App.Ui(() => AppHost.Field<Alteno.Component.ContactsListView>(participants, "participantsView").SelectedIndex = 0);
+			Alteno.Model.DataRepository.Instance.LastCallDialName = null;
+			App.Click(participants, "cmd_call");
+			Assert.True(AppHost.WaitFor(() => App.ServerSaidSince(mark, "prepare_call.pl [alice01]", "name=bob001", "secret=")));
+			AssertCalled("bob001");
+		}
+
+		[Fact]
+		public void S17_J26_ChatPartnerIsCalledFromTheChat()
+		{
+			int mark = App.Mark();
+			Alteno.Model.DataRepository.Instance.LastCallDialName = null;
+			App.Click(Chat, "cmd_call");
+			Assert.True(AppHost.WaitFor(() => App.ServerSaidSince(mark, "prepare_call.pl [alice01]", "dest=bob001", "secret=")));
+			AssertCalled("bob001");
+		}
+
+		[Fact]
+		public void S18_J37_HistoryIsClearedAfterConfirmation()
+		{
+			Assert.NotEmpty(ChatLines());
+			App.Click(Chat, "cmd_chat_history_clear");
+			App.Click(App.Notice("confirm_chat_clear_history"), "cmd_clear");
+			Assert.True(AppHost.WaitFor(() => ChatLines().Length == 0));
+		}
+
+		private static string[] ChatList()
+		{
+			return App.Ui(() => Contacts.ChatListView.Items.Cast<Alteno.Component.ChatListItem>().Select(i => i.ChatRoom.ChatId).ToArray());
+		}
+
+		[Fact]
+		public void S19_J30_J32_ChatListShowsRoomsAndSwitchesBetweenThem()
+		{
+			Peer bob = new Peer(App.ServerUrl, "bob001", "secret1", false);
+			string team = Peer.Field(bob.Do("createChatRoom.pl?target=alice01,carol01"), "altenoId");
+			bob.Do("send_txt.pl?chatroom=" + team + "&message=Team%20meeting");
+			Assert.True(AppHost.WaitFor(() => Alteno.Model.DataRepository.Instance.ChatRoomList.FetchChatRoom(team) != null), "A");
+
+			App.Click(Chat, "cmd_chat_list");
+			Assert.True(AppHost.WaitFor(() => App.Ui(() => Contacts.NaviBar.SelectedIndex) == 3 && ChatList().Length == 2), "B " + string.Join(",", ChatList()));
+			App.Ui(() => Contacts.ChatListView.SelectedIndex = System.Array.IndexOf(ChatList(), team));
+			App.Click(Contacts, "cmd_open");
+			Assert.True(AppHost.WaitFor(() => ChatLines().Any(l => l.Contains("Team meeting"))), "C " + string.Join("|", ChatLines()));
+			SwitchChat("1001");
+			Assert.True(AppHost.WaitFor(() => App.Ui(() => AppHost.Field<Alteno.Model.ChatRoom>(Chat, "chatRoom").ChatId) == "1001"));
+			SwitchChat(team);
+			Assert.True(AppHost.WaitFor(() => ChatLines().Any(l => l.Contains("Team meeting"))));
+		}
+
+		/// <summary>
+		/// Switches the chat screen to the room through its room query.
+		/// </summary>
+		private static void SwitchChat(string roomId)
+		{
+			App.Click(Chat, "cmd_chat_switch");
+			ListQueryForm query = App.Form<ListQueryForm>();
+			Alteno.Model.ChatRoomList rooms = Alteno.Model.DataRepository.Instance.ChatRoomList.CloneActiveRoom();
+			int index = Enumerable.Range(0, rooms.FetchSize()).First(i => rooms.FetchRoomAt(i).ChatId == roomId);
+			App.Ui(() => AppHost.Field<Alteno.Component.ListBoxEx>(query, "listView").SelectedIndex = index);
+			App.Click(query, "cmd_select");
+		}
+
+		[Fact]
+		public void S20_J35_GroupChatIsLeftAfterConfirmation()
+		{
+			App.Click(Chat, "cmd_chat_leave");
+			App.Click(App.Notice("confirm_chat_leave"), "cmd_chat_leave");
+			Assert.True(AppHost.WaitFor(() => App.ServerSaid("leaveChat.pl [alice01]")));
+			Assert.True(AppHost.WaitFor(() => ChatList().Length == 1));
+		}
+
+		[Fact]
+		public void S21_J36_ChatIsRemovedFromTheChatList()
+		{
+			App.Ui(() => Contacts.ChatListView.SelectedIndex = 0);
+			App.Click(Contacts, "cmd_chat_remove");
+			App.Click(App.Notice("confirm_remove_chat"), "cmd_remove");
+			Assert.True(AppHost.WaitFor(() => ChatList().Length == 0));
+		}
+
+		[Fact]
+		public void S22_J12_QuickSearchFiltersTheTab()
+		{
+			Alteno.Component.ContactsListView all = App.Ui(() => { Contacts.NaviBar.SelectedIndex = 0; return AppHost.Field<Alteno.Component.ContactsListView>(Contacts, "allContactsListView"); });
+			App.Type(all, 'c');
+			App.Type(all, 'a');
+			Assert.True(AppHost.WaitFor(() => App.Ui(() => AppHost.Field<Alteno.Component.ContactsListView>(Contacts, "quickSearchListView").Items
+				.Cast<Alteno.Model.Contacts>().Select(c => c.SkypeName).SequenceEqual(new[] { "carol01" }))));
+			App.Click(Contacts, "cmd_view_normal");
+			Assert.True(AppHost.WaitFor(() => !App.Ui(() => Contacts.QuickSearchPanel.Enabled)));
+		}
+
+		[Fact]
+		public void S23_J24_ContactIsCalled()
+		{
+			int mark = App.Mark();
+			Select(0, "bob001");
+			Alteno.Model.DataRepository.Instance.LastCallDialName = null;
+			App.Click(Contacts, "cmd_call");
+			Assert.True(AppHost.WaitFor(() => App.ServerSaidSince(mark, "prepare_call.pl [alice01]", "dest=bob001", "secret=")));
+			AssertCalled("bob001");
+		}
+
+		[Fact]
+		public void S24_J25_DialledNumberIsCheckedThenCalled()
+		{
+			int mark = App.Mark();
+			// The menu entry (the left soft key may carry the same text).
+			App.ClickItem(Contacts, "contactSkypeOutMenuItem");
+			DialNumberForm dial = App.Form<DialNumberForm>();
+			App.SetText(dial, "textBox1", "12");
+			App.Click(dial, "cmd_call");
+			App.Click(App.Notice("note_tel_number_too_short"), "cmd_ok");
+			App.SetText(dial, "textBox1", "+44 20 7946 0003");
+			Alteno.Model.DataRepository.Instance.LastCallDialName = null;
+			App.Click(dial, "cmd_call");
+			Assert.True(AppHost.WaitFor(() => App.ServerSaidSince(mark, "prepare_call.pl [alice01]", "dest=+44 20 7946 0003", "secret=")));
+			AssertCalled("+442079460003");
+		}
+
+		[Fact]
+		public void S25_J16_ContactIsRemovedAfterConfirmation()
+		{
+			Select(0, "carol01");
+			App.Click(Contacts, "cmd_contact_remove");
+			App.Click(App.Form<NotificationForm>(), "cmd_remove");
+			Assert.True(AppHost.WaitFor(() => App.ServerSaid("rembuddy.pl [alice01]", "buddy=carol01")));
+			Assert.True(AppHost.WaitFor(() => !Shown(0).Any(c => c.StartsWith("carol01:"))));
+		}
+
+		[Fact]
+		public void S26_J3_NextStartSignsInByItself()
+		{
+			// Auto sign-in was chosen in the settings: a second start of the program, with the
+			// settings this one stored, signs in without asking.
+			Assert.Equal("Y", ConfigManager.Instance.IsAutoLogin);
+			string home = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "alteno-j3-" + System.Diagnostics.Process.GetCurrentProcess().Id);
+			string registry = System.IO.Path.Combine(System.Environment.GetEnvironmentVariable("HOME"), ".mono", "registry");
+			foreach (string file in System.IO.Directory.GetFiles(registry, "*", System.IO.SearchOption.AllDirectories))
+			{
+				string copy = System.IO.Path.Combine(home, ".mono", "registry", file.Substring(registry.Length + 1));
+				System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(copy));
+				System.IO.File.Copy(file, copy, true);
+			}
+			int mark = App.Mark();
+			System.Diagnostics.ProcessStartInfo start = new System.Diagnostics.ProcessStartInfo("mono", "Alteno.exe")
+			{
+				WorkingDirectory = System.AppDomain.CurrentDomain.BaseDirectory, UseShellExecute = false
+			};
+			start.EnvironmentVariables["HOME"] = home;
+			using (System.Diagnostics.Process second = System.Diagnostics.Process.Start(start))
+			{
+				bool signedIn = AppHost.WaitFor(() => App.ServerSaidSince(mark, "buddy_txt_list.pl [alice01]", "full=1"));
+				second.Kill();
+				Assert.True(signedIn);
+			}
+			System.IO.Directory.Delete(home, true);
+		}
+
+		[Fact]
+		public void S27_J7_ExpiredSessionAsksToSignInAgain()
+		{
+			// The second start of the program (J3) took over the account, which ended this session.
+			int mark = App.Mark();
+			App.Click(Contacts, "cmd_refresh");
+			App.Click(App.Notice("note_session_expired"), "cmd_sign_in");
+			// The refresh that met the ended session also reports its failure; the user closes it.
+			Assert.True(AppHost.WaitFor(() =>
+			{
+				App.Ui(() => { foreach (NotificationForm n in System.Windows.Forms.Application.OpenForms.OfType<NotificationForm>().Where(f => f.Visible).ToList()) AppHost.Field<System.Windows.Forms.MenuItem>(n, "rskItem").PerformClick(); });
+				return App.ServerSaidSince(mark, "buddy_txt_list.pl [alice01]", "full=1");
+			}));
+		}
+
+		[Fact]
+		public void S28_J5_SignOutEndsTheSessionAndShowsSignIn()
+		{
+			int mark = App.Mark();
+			App.Click(Contacts, "cmd_sign_out");
+			App.Form<SignInForm>();
+			Assert.True(AppHost.WaitFor(() => App.ServerSaidSince(mark, "logoff.pl")));
+			Assert.Equal("N", ConfigManager.Instance.IsAutoLogin);
+		}
+
+		[Fact]
+		public void S29_J2_SignInRefusesAWrongPasswordThenOpensTheContactList()
+		{
+			SignInForm signIn = App.Form<SignInForm>();
+			Assert.Equal("alice01", App.Ui(() => AppHost.Field<System.Windows.Forms.TextBox>(signIn, "txtUserName").Text));
+			App.SetText(signIn, "txtPassword", "wrong1");
+			App.Click(signIn, "cmd_sign_in");
+			App.Click(App.Notice("note_signin_err_mismatch"), "cmd_ok");
+			Assert.Equal("", App.Ui(() => AppHost.Field<System.Windows.Forms.TextBox>(signIn, "txtPassword").Text));
+
+			int mark = App.Mark();
+			App.SetText(signIn, "txtPassword", "secret1");
+			App.Click(signIn, "cmd_sign_in");
+			Assert.True(AppHost.WaitFor(() => App.ServerSaidSince(mark, "buddy_txt_list.pl [alice01]", "bob001")));
+			Assert.Contains(Shown(0), c => c.StartsWith("bob001:"));
+		}
+
+		[Fact]
+		public void S30_J6_ExitEndsTheProgram()
+		{
+			int mark = App.Mark();
+			App.Click(Contacts, "cmd_exit");
+			Assert.True(AppHost.WaitFor(() => App.ServerSaidSince(mark, "logoff.pl")));
+			// Every screen is closed and the engine stops; outside a test, the process then ends.
+			Assert.True(AppHost.WaitFor(() => Alteno.Engine.AlteNoEngine.Instance.IsExit && !App.IsOpen<ContactsListForm>()));
 		}
 	}
 }
