@@ -8,11 +8,9 @@
  * Strings declared as `string` arrive as UTF-8 (Mono's default marshalling); pointers the
  * program builds itself and byte[] arguments hold UTF-16 (the DTMF digits are ASCII).
  */
-#define _GNU_SOURCE
 #include <stdint.h>
 #include <stdio.h>
 #include <string.h>
-#include <sys/uio.h>
 #include <unistd.h>
 
 #define LOG(...) fprintf(stderr, "winmstubs: " __VA_ARGS__)
@@ -38,37 +36,6 @@ static void put16(const uint16_t *s)
 			fprintf(stderr, "%c%c%c%c", 0xF0 | c >> 18, 0x80 | (c >> 12 & 0x3F),
 				0x80 | (c >> 6 & 0x3F), 0x80 | (c & 0x3F));
 	}
-}
-
-/*
- * Copies the UTF-16 string at p into buf without trusting p: the caller of ShellExecuteEx cuts
- * its pointers to 32 bits, and reading through a bad pointer would kill the process. Returns
- * NULL if nothing at p can be read.
- */
-static const uint16_t *peek16(const uint16_t *p, uint16_t *buf, int n)
-{
-	int i;
-	for (i = 0; i < n - 1; i++) {
-		struct iovec local = { &buf[i], 2 }, remote = { (void *)(p + i), 2 };
-		if (process_vm_readv(getpid(), &local, 1, &remote, 1, 0) != 2)
-			break;
-		if (!buf[i])
-			return buf;
-	}
-	buf[i] = 0;
-	return i ? buf : NULL;
-}
-
-/* Prints the UTF-16 string at p, or its address if it cannot be read. */
-static void putpeek16(const uint16_t *p)
-{
-	uint16_t buf[1024];
-	if (!p)
-		fputs("(null)", stderr);
-	else if (peek16(p, buf, 1024))
-		put16(buf);
-	else
-		fprintf(stderr, "(unreadable %p)", (void *)p);
 }
 
 /* ---- alteNoUtil.dll ---- */
@@ -182,9 +149,9 @@ struct ShellExecuteInfo {
 int32_t ShellExecuteEx(struct ShellExecuteInfo *info)
 {
 	LOG("ShellExecuteEx(file \"");
-	putpeek16(info->lpFile);
+	put16(info->lpFile);
 	fputs("\", parameters \"", stderr);
-	putpeek16(info->lpParameters);
+	put16(info->lpParameters);
 	fputs("\")\n", stderr);
 	return 1;
 }

@@ -67,7 +67,10 @@ namespace Alteno.Tests
 			{
 				WorkingDirectory = RepoRoot, UseShellExecute = false, RedirectStandardOutput = true
 			});
-			server.OutputDataReceived += (s, e) => { if (e.Data != null) lock (ServerLog) ServerLog.Add(e.Data); };
+			// Kept in server.log beside the tests too, to read after a failed run.
+			string logFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "server.log");
+			File.Delete(logFile);
+			server.OutputDataReceived += (s, e) => { if (e.Data != null) lock (ServerLog) { ServerLog.Add(e.Data); File.AppendAllText(logFile, e.Data + "\n"); } };
 			server.BeginOutputReadLine();
 			AppDomain.CurrentDomain.ProcessExit += (s, e) => { try { server.Kill(); } catch { } };
 			WaitFor(() => ServerSaid("listening"));
@@ -164,19 +167,29 @@ namespace Alteno.Tests
 			string text = ResourceManager.Instance.GetResourceString(key);
 			if (text == "")
 				text = key;
-			form.BeginInvoke(new MethodInvoker(() =>
-			{
-				MenuItem item = Find(form.Menu.MenuItems, text);
-				Assert(item != null, "no menu item " + key + " on " + form.GetType().Name);
-				item.PerformClick();
-			}));
+			// An entry may be disabled until the screen is ready for it.
+			MenuItem item = null;
+			WaitFor(() => (item = Ui(() => Find(form.Menu.MenuItems, text))) != null);
+			Assert(item != null, "no menu item " + key + " on " + form.GetType().Name);
+			form.BeginInvoke(new MethodInvoker(item.PerformClick));
 			// A notice closes on either soft key, and a progress note behind it closes with the
 			// reply; the next step waits for both, as a user would.
 			if (form is Alteno.Form.NotificationForm)
 			{
 				WaitFor(() => Ui(() => !form.Visible));
-				WaitFor(() => !IsOpen<Alteno.Form.ProgressForm>());
+				ProgressClosed();
 			}
+		}
+
+		/// <summary>
+		/// Waits until no progress note is shown, and a moment more: a dialog's loop ends only
+		/// after the dialog is hidden, and a click before that would land inside it.
+		/// </summary>
+		public void ProgressClosed()
+		{
+			WaitFor(() => !IsOpen<Alteno.Form.ProgressForm>());
+			Thread.Sleep(500);
+			Ui(() => 0);
 		}
 
 		/// <summary>

@@ -72,9 +72,10 @@ namespace Alteno.Tests
 		/// </summary>
 		private static string[] Shown(int tab)
 		{
+			// The screen is awaited here, off the program's thread, which must stay free to show it.
+			ContactsListForm list = Contacts;
 			return App.Ui(() =>
 			{
-				ContactsListForm list = Contacts;
 				list.NaviBar.SelectedIndex = tab;
 				string field = new[] { "allContactsListView", "onlineContactsListView", "skypeOutContactsListView" }[tab];
 				return AppHost.Field<Alteno.Component.ContactsListView>(list, field).Items.Cast<Alteno.Model.Contacts>()
@@ -198,7 +199,7 @@ namespace Alteno.Tests
 
 			App.Click(Contacts, "cmd_help");
 			Assert.True(AppHost.WaitFor(() => App.ServerSaid("getHelp.pl", "lang=EN")));
-			Assert.True(AppHost.WaitFor(() => !App.IsOpen<ProgressForm>()));
+			App.ProgressClosed();
 		}
 
 		private static ChatForm Chat { get { return App.Form<ChatForm>(); } }
@@ -208,7 +209,8 @@ namespace Alteno.Tests
 		/// </summary>
 		private static string[] ChatLines()
 		{
-			return App.Ui(() => AppHost.Field<System.Collections.CollectionBase>(AppHost.Field<object>(Chat, "chatMessage"), "listItems")
+			ChatForm chat = Chat;
+			return App.Ui(() => AppHost.Field<System.Collections.CollectionBase>(AppHost.Field<object>(chat, "chatMessage"), "listItems")
 				.Cast<Alteno.Component.AltenoChatListBox.ChatListItem>()
 				.Select(i => i.FromText + ": " + string.Join(" ", i.InputMessageList.Cast<object>())).ToArray());
 		}
@@ -218,11 +220,12 @@ namespace Alteno.Tests
 		/// </summary>
 		private static void Select(int tab, string name)
 		{
+			ContactsListForm contacts = Contacts;
 			App.Ui(() =>
 			{
-				Contacts.NaviBar.SelectedIndex = tab;
+				contacts.NaviBar.SelectedIndex = tab;
 				string field = new[] { "allContactsListView", "onlineContactsListView", "skypeOutContactsListView" }[tab];
-				Alteno.Component.ContactsListView list = AppHost.Field<Alteno.Component.ContactsListView>(Contacts, field);
+				Alteno.Component.ContactsListView list = AppHost.Field<Alteno.Component.ContactsListView>(contacts, field);
 				list.SelectedIndex = ((Alteno.Model.ContactsList)list.Items).searchContact(name);
 			});
 		}
@@ -273,7 +276,8 @@ namespace Alteno.Tests
 
 			App.SetText(Chat, "msgInput", "");
 			App.Click(Chat, "See you soon");
-			Assert.True(AppHost.WaitFor(() => App.Ui(() => AppHost.Field<System.Windows.Forms.TextBox>(Chat, "msgInput").Text) == "See you soon"));
+			ChatForm chat = Chat;
+			Assert.True(AppHost.WaitFor(() => App.Ui(() => AppHost.Field<System.Windows.Forms.TextBox>(chat, "msgInput").Text) == "See you soon"));
 		}
 
 		[Fact]
@@ -306,7 +310,7 @@ namespace Alteno.Tests
 		private static void AssertCalled(string name)
 		{
 			Assert.True(AppHost.WaitFor(() => Alteno.Model.DataRepository.Instance.LastCallDialName == name));
-			Assert.True(AppHost.WaitFor(() => !App.IsOpen<ProgressForm>()));
+			App.ProgressClosed();
 		}
 
 		[Fact]
@@ -345,7 +349,8 @@ namespace Alteno.Tests
 
 		private static string[] ChatList()
 		{
-			return App.Ui(() => Contacts.ChatListView.Items.Cast<Alteno.Component.ChatListItem>().Select(i => i.ChatRoom.ChatId).ToArray());
+			ContactsListForm contacts = Contacts;
+			return App.Ui(() => contacts.ChatListView.Items.Cast<Alteno.Component.ChatListItem>().Select(i => i.ChatRoom.ChatId).ToArray());
 		}
 
 		[Fact]
@@ -357,12 +362,14 @@ namespace Alteno.Tests
 			Assert.True(AppHost.WaitFor(() => Alteno.Model.DataRepository.Instance.ChatRoomList.FetchChatRoom(team) != null), "A");
 
 			App.Click(Chat, "cmd_chat_list");
-			Assert.True(AppHost.WaitFor(() => App.Ui(() => Contacts.NaviBar.SelectedIndex) == 3 && ChatList().Length == 2), "B " + string.Join(",", ChatList()));
-			App.Ui(() => Contacts.ChatListView.SelectedIndex = System.Array.IndexOf(ChatList(), team));
+			ContactsListForm contacts = Contacts;
+			Assert.True(AppHost.WaitFor(() => App.Ui(() => contacts.NaviBar.SelectedIndex) == 3 && ChatList().Length == 2), "B " + string.Join(",", ChatList()));
+			string[] rooms = ChatList();
+			App.Ui(() => contacts.ChatListView.SelectedIndex = System.Array.IndexOf(rooms, team));
 			App.Click(Contacts, "cmd_open");
 			Assert.True(AppHost.WaitFor(() => ChatLines().Any(l => l.Contains("Team meeting"))), "C " + string.Join("|", ChatLines()));
 			SwitchChat("1001");
-			Assert.True(AppHost.WaitFor(() => App.Ui(() => AppHost.Field<Alteno.Model.ChatRoom>(Chat, "chatRoom").ChatId) == "1001"));
+			Assert.True(AppHost.WaitFor(() => { ChatForm chat = Chat; return App.Ui(() => AppHost.Field<Alteno.Model.ChatRoom>(chat, "chatRoom").ChatId) == "1001"; }));
 			SwitchChat(team);
 			Assert.True(AppHost.WaitFor(() => ChatLines().Any(l => l.Contains("Team meeting"))));
 		}
@@ -392,8 +399,9 @@ namespace Alteno.Tests
 		[Fact]
 		public void S21_J36_ChatIsRemovedFromTheChatList()
 		{
-			App.Ui(() => Contacts.ChatListView.SelectedIndex = 0);
-			App.Click(Contacts, "cmd_chat_remove");
+			ContactsListForm contacts = Contacts;
+			App.Ui(() => contacts.ChatListView.SelectedIndex = 0);
+			App.Click(contacts, "cmd_chat_remove");
 			App.Click(App.Notice("confirm_remove_chat"), "cmd_remove");
 			Assert.True(AppHost.WaitFor(() => ChatList().Length == 0));
 		}
@@ -401,13 +409,14 @@ namespace Alteno.Tests
 		[Fact]
 		public void S22_J12_QuickSearchFiltersTheTab()
 		{
-			Alteno.Component.ContactsListView all = App.Ui(() => { Contacts.NaviBar.SelectedIndex = 0; return AppHost.Field<Alteno.Component.ContactsListView>(Contacts, "allContactsListView"); });
+			ContactsListForm contacts = Contacts;
+			Alteno.Component.ContactsListView all = App.Ui(() => { contacts.NaviBar.SelectedIndex = 0; return AppHost.Field<Alteno.Component.ContactsListView>(contacts, "allContactsListView"); });
 			App.Type(all, 'c');
 			App.Type(all, 'a');
-			Assert.True(AppHost.WaitFor(() => App.Ui(() => AppHost.Field<Alteno.Component.ContactsListView>(Contacts, "quickSearchListView").Items
+			Assert.True(AppHost.WaitFor(() => App.Ui(() => AppHost.Field<Alteno.Component.ContactsListView>(contacts, "quickSearchListView").Items
 				.Cast<Alteno.Model.Contacts>().Select(c => c.SkypeName).SequenceEqual(new[] { "carol01" }))));
-			App.Click(Contacts, "cmd_view_normal");
-			Assert.True(AppHost.WaitFor(() => !App.Ui(() => Contacts.QuickSearchPanel.Enabled)));
+			App.Click(contacts, "cmd_view_normal");
+			Assert.True(AppHost.WaitFor(() => !App.Ui(() => contacts.QuickSearchPanel.Enabled)));
 		}
 
 		[Fact]

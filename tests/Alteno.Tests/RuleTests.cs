@@ -115,6 +115,9 @@ namespace Alteno.Tests
 			Assert.Equal("pa$$w0rd", config.Password);
 			config.LastLoginUser = "rule01";
 			Assert.Equal("pa$$w0rd", config.LastPassword);
+			// The program started later in this run begins with no user, as a new install does.
+			config.Username = "";
+			config.LastLoginUser = "";
 		}
 
 		[Fact]
