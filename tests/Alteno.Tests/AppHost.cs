@@ -233,6 +233,36 @@ namespace Alteno.Tests
 		}
 
 		/// <summary>
+		/// Presses a key on a control, as the phone's navigation keys do.
+		/// </summary>
+		public void Key(Control control, Keys key)
+		{
+			Ui(() => typeof(Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { new KeyEventArgs(key) }));
+		}
+
+		[System.Runtime.InteropServices.DllImport("libc")] private static extern int dup(int fd);
+		[System.Runtime.InteropServices.DllImport("libc")] private static extern int dup2(int fd, int to);
+		[System.Runtime.InteropServices.DllImport("libc")] private static extern int close(int fd);
+
+		/// <summary>
+		/// What the phone stand-in printed (on this process's stderr) while the action ran.
+		/// </summary>
+		public string NativeOutput(System.Action action)
+		{
+			string file = Path.GetTempFileName();
+			int saved = dup(2);
+			using (FileStream stream = new FileStream(file, FileMode.Create))
+			{
+				dup2((int)stream.SafeFileHandle.DangerousGetHandle(), 2);
+				try { action(); }
+				finally { dup2(saved, 2); close(saved); }
+			}
+			string text = File.ReadAllText(file);
+			File.Delete(file);
+			return text;
+		}
+
+		/// <summary>
 		/// Waits for the notice whose text is the resource text of the key.
 		/// </summary>
 		public Alteno.Form.NotificationForm Notice(string key, params string[] args)

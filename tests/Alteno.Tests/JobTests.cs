@@ -152,14 +152,36 @@ namespace Alteno.Tests
 		}
 
 		[Fact]
-		public void S08_J18_BalanceShowsTheCreditTheServerReported()
+		public void S08_ArrowKeysMoveTheSelectionWithinTheList()
+		{
+			ContactsListForm contacts = Contacts;
+			Alteno.Component.ContactsListView all = App.Ui(() => { contacts.NaviBar.SelectedIndex = 0; return AppHost.Field<Alteno.Component.ContactsListView>(contacts, "allContactsListView"); });
+			int last = App.Ui(() => { all.SelectedIndex = 0; return all.Items.Count - 1; });
+			Assert.True(last >= 2);
+			int[] keys = new int[5];
+			App.Key(all, System.Windows.Forms.Keys.Up);
+			keys[0] = App.Ui(() => all.SelectedIndex);
+			App.Key(all, System.Windows.Forms.Keys.Down);
+			keys[1] = App.Ui(() => all.SelectedIndex);
+			App.Key(all, System.Windows.Forms.Keys.End);
+			keys[2] = App.Ui(() => all.SelectedIndex);
+			App.Key(all, System.Windows.Forms.Keys.Down);
+			keys[3] = App.Ui(() => all.SelectedIndex);
+			App.Key(all, System.Windows.Forms.Keys.Home);
+			keys[4] = App.Ui(() => all.SelectedIndex);
+			// The selection stops at either end.
+			Assert.Equal(new[] { 0, 1, last, last, 0 }, keys);
+		}
+
+		[Fact]
+		public void S09_J18_BalanceShowsTheCreditTheServerReported()
 		{
 			App.Click(Contacts, "cmd_phoneout_balance");
 			App.Click(App.Notice("note_skypeout_balance_info", "€10.00"), "cmd_done");
 		}
 
 		[Fact]
-		public void S09_J20_OwnPresenceChangeReachesOtherUsers()
+		public void S10_J20_OwnPresenceChangeReachesOtherUsers()
 		{
 			App.Click(Contacts, "cmd_status_change");
 			ListQueryForm query = App.Form<ListQueryForm>();
@@ -172,7 +194,7 @@ namespace Alteno.Tests
 		}
 
 		[Fact]
-		public void S10_J21_SettingsAreSavedAndReadBack()
+		public void S11_J21_SettingsAreSavedAndReadBack()
 		{
 			App.Click(Contacts, "cmd_settings");
 			SettingDialogForm settings = App.Form<SettingDialogForm>();
@@ -190,7 +212,7 @@ namespace Alteno.Tests
 		}
 
 		[Fact]
-		public void S11_J22_J23_AboutAndHelpOpenFromTheContactList()
+		public void S12_J22_J23_AboutAndHelpOpenFromTheContactList()
 		{
 			App.Click(Contacts, "cmd_about");
 			AboutDialogForm about = App.Form<AboutDialogForm>();
@@ -231,7 +253,7 @@ namespace Alteno.Tests
 		}
 
 		[Fact]
-		public void S12_J29_J31_J32_ChatIsOpenedAndMessagesGoBothWays()
+		public void S13_J29_J31_J32_ChatIsOpenedAndMessagesGoBothWays()
 		{
 			Select(0, "bob001");
 			App.Click(Contacts, "cmd_contact_chat");
@@ -252,7 +274,21 @@ namespace Alteno.Tests
 		}
 
 		[Fact]
-		public void S13_J33_TopicIsSetThroughItsQuery()
+		public void S14_J41_LinkInAMessageIsOpened()
+		{
+			Peer bob = new Peer(App.ServerUrl, "bob001", "secret1", false);
+			bob.Do("send_txt.pl?chatroom=alice01&message=News%20at%20http://example.org/news");
+			Assert.True(AppHost.WaitFor(() => ChatLines().Any(l => l.Contains("http://example.org/news"))));
+			ChatForm chat = Chat;
+			System.Windows.Forms.Control list = App.Ui(() => AppHost.Field<System.Windows.Forms.Control>(chat, "chatMessage"));
+			// The newest link is the one in focus once the list has drawn it.
+			App.Ui(() => list.Refresh());
+			string printed = App.NativeOutput(() => App.Key(list, System.Windows.Forms.Keys.Enter));
+			Assert.Contains("ShellExecuteEx(file \"http://example.org/news\"", printed);
+		}
+
+		[Fact]
+		public void S15_J33_TopicIsSetThroughItsQuery()
 		{
 			App.Click(Chat, "cmd_chat_topic");
 			TextInputQueryForm query = App.Form<TextInputQueryForm>();
@@ -262,7 +298,7 @@ namespace Alteno.Tests
 		}
 
 		[Fact]
-		public void S14_J38_TemplatesAreEditedAndInserted()
+		public void S16_J38_TemplatesAreEditedAndInserted()
 		{
 			App.Click(Chat, "templates_edit_title");
 			EditTemplatesDialog edit = App.Form<EditTemplatesDialog>();
@@ -281,7 +317,7 @@ namespace Alteno.Tests
 		}
 
 		[Fact]
-		public void S15_J39_J40_EmoticonAndClipboardEditTheMessage()
+		public void S17_J39_J40_EmoticonAndClipboardEditTheMessage()
 		{
 			ChatForm chat = Chat;
 			App.SetText(chat, "msgInput", "");
@@ -314,7 +350,7 @@ namespace Alteno.Tests
 		}
 
 		[Fact]
-		public void S16_J34_J26_ParticipantIsCalledFromTheParticipantList()
+		public void S18_J34_J26_ParticipantIsCalledFromTheParticipantList()
 		{
 			int mark = App.Mark();
 			App.Click(Chat, "cmd_chat_participants");
@@ -329,7 +365,7 @@ namespace Alteno.Tests
 		}
 
 		[Fact]
-		public void S17_J26_ChatPartnerIsCalledFromTheChat()
+		public void S19_J26_ChatPartnerIsCalledFromTheChat()
 		{
 			int mark = App.Mark();
 			Alteno.Model.DataRepository.Instance.LastCallDialName = null;
@@ -339,7 +375,7 @@ namespace Alteno.Tests
 		}
 
 		[Fact]
-		public void S18_J37_HistoryIsClearedAfterConfirmation()
+		public void S20_J37_HistoryIsClearedAfterConfirmation()
 		{
 			Assert.NotEmpty(ChatLines());
 			App.Click(Chat, "cmd_chat_history_clear");
@@ -354,7 +390,7 @@ namespace Alteno.Tests
 		}
 
 		[Fact]
-		public void S19_J30_J32_ChatListShowsRoomsAndSwitchesBetweenThem()
+		public void S21_J30_J32_ChatListShowsRoomsAndSwitchesBetweenThem()
 		{
 			Peer bob = new Peer(App.ServerUrl, "bob001", "secret1", false);
 			string team = Peer.Field(bob.Do("createChatRoom.pl?target=alice01,carol01"), "altenoId");
@@ -388,7 +424,7 @@ namespace Alteno.Tests
 		}
 
 		[Fact]
-		public void S20_J35_GroupChatIsLeftAfterConfirmation()
+		public void S22_J35_GroupChatIsLeftAfterConfirmation()
 		{
 			App.Click(Chat, "cmd_chat_leave");
 			App.Click(App.Notice("confirm_chat_leave"), "cmd_chat_leave");
@@ -397,7 +433,7 @@ namespace Alteno.Tests
 		}
 
 		[Fact]
-		public void S21_J36_ChatIsRemovedFromTheChatList()
+		public void S23_J36_ChatIsRemovedFromTheChatList()
 		{
 			ContactsListForm contacts = Contacts;
 			App.Ui(() => contacts.ChatListView.SelectedIndex = 0);
@@ -407,7 +443,7 @@ namespace Alteno.Tests
 		}
 
 		[Fact]
-		public void S22_J12_QuickSearchFiltersTheTab()
+		public void S24_J12_QuickSearchFiltersTheTab()
 		{
 			ContactsListForm contacts = Contacts;
 			Alteno.Component.ContactsListView all = App.Ui(() => { contacts.NaviBar.SelectedIndex = 0; return AppHost.Field<Alteno.Component.ContactsListView>(contacts, "allContactsListView"); });
@@ -420,7 +456,7 @@ namespace Alteno.Tests
 		}
 
 		[Fact]
-		public void S23_J24_ContactIsCalled()
+		public void S25_J24_ContactIsCalled()
 		{
 			int mark = App.Mark();
 			Select(0, "bob001");
@@ -431,7 +467,7 @@ namespace Alteno.Tests
 		}
 
 		[Fact]
-		public void S24_J25_DialledNumberIsCheckedThenCalled()
+		public void S26_J25_DialledNumberIsCheckedThenCalled()
 		{
 			int mark = App.Mark();
 			// The menu entry (the left soft key may carry the same text).
@@ -448,17 +484,23 @@ namespace Alteno.Tests
 		}
 
 		[Fact]
-		public void S25_J16_ContactIsRemovedAfterConfirmation()
+		public void S27_J16_ContactIsRemovedAfterConfirmation()
 		{
+			int mark = App.Mark();
 			Select(0, "carol01");
+			// Cancel leaves the contact; remove, asked again, sends the request once.
+			App.Click(Contacts, "cmd_contact_remove");
+			App.Click(App.Form<NotificationForm>(), "cmd_cancel");
 			App.Click(Contacts, "cmd_contact_remove");
 			App.Click(App.Form<NotificationForm>(), "cmd_remove");
 			Assert.True(AppHost.WaitFor(() => App.ServerSaid("rembuddy.pl [alice01]", "buddy=carol01")));
+			lock (App.ServerLog)
+				Assert.Single(App.ServerLog.Skip(mark), l => l.Contains("rembuddy.pl"));
 			Assert.True(AppHost.WaitFor(() => !Shown(0).Any(c => c.StartsWith("carol01:"))));
 		}
 
 		[Fact]
-		public void S26_J3_NextStartSignsInByItself()
+		public void S28_J3_NextStartSignsInByItself()
 		{
 			// Auto sign-in was chosen in the settings: a second start of the program, with the
 			// settings this one stored, signs in without asking.
@@ -487,7 +529,7 @@ namespace Alteno.Tests
 		}
 
 		[Fact]
-		public void S27_J7_ExpiredSessionAsksToSignInAgain()
+		public void S29_J7_ExpiredSessionAsksToSignInAgain()
 		{
 			// The second start of the program (J3) took over the account, which ended this session.
 			int mark = App.Mark();
@@ -502,7 +544,7 @@ namespace Alteno.Tests
 		}
 
 		[Fact]
-		public void S28_J5_SignOutEndsTheSessionAndShowsSignIn()
+		public void S30_J5_SignOutEndsTheSessionAndShowsSignIn()
 		{
 			int mark = App.Mark();
 			App.Click(Contacts, "cmd_sign_out");
@@ -512,7 +554,7 @@ namespace Alteno.Tests
 		}
 
 		[Fact]
-		public void S29_J2_SignInRefusesAWrongPasswordThenOpensTheContactList()
+		public void S31_J2_SignInRefusesAWrongPasswordThenOpensTheContactList()
 		{
 			SignInForm signIn = App.Form<SignInForm>();
 			Assert.Equal("alice01", App.Ui(() => AppHost.Field<System.Windows.Forms.TextBox>(signIn, "txtUserName").Text));
@@ -529,7 +571,7 @@ namespace Alteno.Tests
 		}
 
 		[Fact]
-		public void S30_J6_ExitEndsTheProgram()
+		public void S32_J6_ExitEndsTheProgram()
 		{
 			int mark = App.Mark();
 			App.Click(Contacts, "cmd_exit");
