@@ -37,7 +37,12 @@ namespace Alteno
 			mainForm.FormClosing += delegate(object s, FormClosingEventArgs e)
 			{
 				if (e.CloseReason == CloseReason.ApplicationExitCall)
-					new System.Threading.Thread(delegate() { System.Threading.Thread.Sleep(3000); if (!ended && System.Reflection.Assembly.GetEntryAssembly() == typeof(Program).Assembly) Environment.Exit(0); }) { IsBackground = true }.Start();
+					new System.Threading.Thread(delegate()
+					{
+						System.Threading.Thread.Sleep(3000);
+						if (!ended && System.Reflection.Assembly.GetEntryAssembly() == typeof(Program).Assembly)
+							Environment.Exit(0);
+					}) { IsBackground = true }.Start();
 			};
 			// Mono: Application.Exit inside the main form's Load (leaving the first-launch screens) disposes
 			// the form while Run is still showing it, and Run then fails on it.

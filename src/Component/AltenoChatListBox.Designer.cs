@@ -80,7 +80,9 @@ namespace Alteno.Component
 						if (message.HttpInedx[i] == 0)
 							continue;
 						int start = message.HttpStart[i];
-						int end = Math.Min(message.HttpEnd[i], text.Length - 1);
+						// A link that runs on to the next line ends here at the line's end; the tap and
+						// Enter handlers join its parts by link number, reading HttpEnd.
+						int end = message.HttpEnd[i] = Math.Min(message.HttpEnd[i], text.Length - 1);
 						g.DrawString(text.Substring(done, start - done), style.MessageFont, plain, x + Measure(text.Substring(0, done), style.MessageFont, g), y, messageFormat);
 
 						string link = text.Substring(start, end + 1 - start);

@@ -34,18 +34,6 @@ namespace Alteno.Component
 			}
 		}
 
-		protected override void OnGotFocus(EventArgs e)
-		{
-			base.OnGotFocus(e);
-			Invalidate();
-		}
-
-		protected override void OnLostFocus(EventArgs e)
-		{
-			base.OnLostFocus(e);
-			Invalidate();
-		}
-
 		/// <summary>
 		/// The corners are quarter circles of a third of the height, on the parent's background.
 		/// </summary>

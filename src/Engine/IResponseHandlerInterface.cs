@@ -1,8 +1,8 @@
 namespace Alteno.Engine
 {
 	/// <summary>
-	/// A receiver of server replies. The engine finds the kinds below by name
-	/// (AlteNoEngine.StopOnError), so they must stay in this namespace.
+	/// A receiver of server replies. The engine finds the default, login, call and help kinds
+	/// below by name (AlteNoEngine.StopOnError), so they must stay in this namespace.
 	/// </summary>
 	public interface IResponseHandlerInterface
 	{

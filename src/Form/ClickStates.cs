@@ -1,7 +1,8 @@
 namespace Alteno.Form
 {
 	/// <summary>
-	/// Which soft key or button closed a dialog. NONE until one is pressed.
+	/// Which soft key or button closed a dialog. BaseForm starts at NONE; some screens preset
+	/// their own default.
 	/// </summary>
 	public enum ClickStates
 	{

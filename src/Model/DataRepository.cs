@@ -90,7 +90,14 @@ namespace Alteno.Model
 		public string ClientName
 		{
 			get { return clientName; }
-			set { clientName = value; }
+			set
+			{
+				// The room list leaves the user's own name out of the participants, so it is
+				// made for the user signing in.
+				if (value != clientName)
+					chatRoomList = new ChatRoomList(value);
+				clientName = value;
+			}
 		}
 
 		public CallType CallType

@@ -69,10 +69,15 @@ namespace Alteno.Utils
 		}
 
 		/// <summary>
-		/// A DWord may be given as its text, e.g. "1".
+		/// A DWord may be given as its text, e.g. "1". A null value removes the value, as above.
 		/// </summary>
 		public void SetValue(string name, object value, RegistryValueKind valueKind)
 		{
+			if (value == null)
+			{
+				key.DeleteValue(name, false);
+				return;
+			}
 			switch (valueKind)
 			{
 				case RegistryValueKind.DWord:

@@ -35,11 +35,11 @@ namespace Alteno.Utils
 		{
 			if (iSrc == null || iStart == null)
 				return null;
-			int start = iSrc.IndexOf(iStart);
+			int start = iSrc.IndexOf(iStart, StringComparison.Ordinal);
 			if (start < 0)
 				return null;
 			start += iStart.Length;
-			int end = iSrc.IndexOf(iEnd, start);
+			int end = iSrc.IndexOf(iEnd, start, StringComparison.Ordinal);
 			if (end < 0)
 				end = iSrc.Length;
 			return iSrc.Substring(start, end - start);
@@ -63,18 +63,18 @@ namespace Alteno.Utils
 			ArrayList tokens = new ArrayList();
 			if (iSrc == null || iStart == null || iStart.Length == 0)
 				return tokens;
-			int start = iSrc.IndexOf(iStart);
+			int start = iSrc.IndexOf(iStart, StringComparison.Ordinal);
 			while (start >= 0)
 			{
 				start += iStart.Length;
-				int end = iSrc.IndexOf(iEnd, start);
+				int end = iSrc.IndexOf(iEnd, start, StringComparison.Ordinal);
 				if (end < 0)
 				{
 					tokens.Add(iSrc.Substring(start));
 					break;
 				}
 				tokens.Add(iSrc.Substring(start, end - start));
-				start = iSrc.IndexOf(iStart, end);
+				start = iSrc.IndexOf(iStart, end, StringComparison.Ordinal);
 			}
 			return tokens;
 		}
@@ -95,7 +95,7 @@ namespace Alteno.Utils
 		/// </summary>
 		public static string[] ExtractSingleBuddy(string iToken)
 		{
-			if (iToken == null || !iToken.StartsWith(BUDDY_PREFIX))
+			if (iToken == null || !iToken.StartsWith(BUDDY_PREFIX, StringComparison.Ordinal))
 				return null;
 			return SplitEntry(iToken.Substring(BUDDY_PREFIX.Length));
 		}

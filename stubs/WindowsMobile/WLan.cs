@@ -3,7 +3,6 @@
 // device never opens, so no access point is ever found.
 using System;
 using System.Runtime.InteropServices;
-using System.Text;
 
 namespace Alteno.WLan
 {
@@ -80,100 +79,40 @@ namespace Alteno.WLan
             => Marshal.Copy(source, startIndex, destination, length);
     }
 
-    /// <summary>
-    /// An OID query for the driver: the OID, a pointer to the adapter name, then the data. The
-    /// byte[] conversion gives the buffer itself, so what the driver writes shows in Data.
-    /// </summary>
+    // Nothing here creates an AccessPointCollection, and the device never opens, so no driver
+    // buffer is ever built or read: the types below hold only the members it names.
+
     public unsafe class NDISUIO_QUERY_OID
     {
-        private static readonly int headerSize = 2 * IntPtr.Size;
-        private readonly byte[] buffer;
-
-        public NDISUIO_QUERY_OID(int dataSize) => buffer = new byte[headerSize + dataSize];
-
-        public int Oid
-        {
-            set { fixed (byte* b = buffer) *(int*)b = value; }
-        }
-
-        public byte* ptcDeviceName
-        {
-            set { fixed (byte* b = buffer) *(byte**)(b + IntPtr.Size) = value; }
-        }
-
-        public int Size => buffer.Length;
-
-        public byte[] Data
-        {
-            get
-            {
-                byte[] data = new byte[buffer.Length - headerSize];
-                Array.Copy(buffer, headerSize, data, 0, data.Length);
-                return data;
-            }
-        }
-
-        public static explicit operator byte[](NDISUIO_QUERY_OID query) => query.buffer;
+        public NDISUIO_QUERY_OID(int dataSize) => throw new NotSupportedException("no Wi-Fi driver here");
+        public int Oid { set { } }
+        public byte* ptcDeviceName { set { } }
+        public int Size => 0;
+        public byte[] Data => null;
+        public static explicit operator byte[](NDISUIO_QUERY_OID query) => null;
     }
 
-    /// <summary>
-    /// The driver's list of access points: a count, then variable-length entries that each start
-    /// with their own length.
-    /// </summary>
     public class NDIS_802_11_BSSID_LIST
     {
-        private readonly byte[] data;
-
-        public NDIS_802_11_BSSID_LIST(byte[] data) => this.data = data;
-
-        public uint NumberOfItems => BitConverter.ToUInt32(data, 0);
-
-        public NDIS_WLAN_BSSID Item(int index)
-        {
-            int offset = 4;
-            for (int i = 0; i < index; i++)
-                offset += BitConverter.ToInt32(data, offset);
-            return new NDIS_WLAN_BSSID(data, offset);
-        }
+        public NDIS_802_11_BSSID_LIST(byte[] data) => throw new NotSupportedException("no Wi-Fi driver here");
+        public uint NumberOfItems => 0;
+        public NDIS_WLAN_BSSID Item(int index) => null;
     }
 
-    /// <summary>
-    /// One access point entry of the list, read in place.
-    /// </summary>
     public class NDIS_WLAN_BSSID
     {
-        internal readonly byte[] data;
-        internal readonly int offset;
-
-        internal NDIS_WLAN_BSSID(byte[] data, int offset)
-        {
-            this.data = data;
-            this.offset = offset;
-        }
-
-        internal int Int(int at) => BitConverter.ToInt32(data, offset + at);
     }
 
-    /// <summary>
-    /// An access point, read from its driver entry (fields at their NDIS offsets).
-    /// </summary>
     public class AccessPoint
     {
-        private readonly NDIS_WLAN_BSSID entry;
-
-        public AccessPoint(NDIS_WLAN_BSSID entry) => this.entry = entry;
-
-        public string MacAddress => BitConverter.ToString(entry.data, entry.offset + 4, 6);
-        public string Name
-            => Encoding.ASCII.GetString(entry.data, entry.offset + 16, Math.Min(entry.Int(12), 32));
-        public bool Privacy => entry.Int(48) != 0;
-        public int SignalStrengthInDecibels => entry.Int(52);
-        /// <summary>
-        /// The same value as SignalStrengthInDecibels.
-        /// </summary>
-        public int SignalStrength => entry.Int(52);
-        public int NetworkTypeInUse => entry.Int(56);
-        public int InfrastructureMode => entry.Int(92);
-        public string SupportedRates => BitConverter.ToString(entry.data, entry.offset + 96, 8);
+        public AccessPoint(NDIS_WLAN_BSSID entry) => throw new NotSupportedException("no Wi-Fi driver here");
+        public string MacAddress => null;
+        public string Name => null;
+        public bool Privacy => false;
+        public int SignalStrengthInDecibels => 0;
+        public int SignalStrength => 0;
+        public int NetworkTypeInUse => 0;
+        public int InfrastructureMode => 0;
+        public string SupportedRates => null;
     }
 }

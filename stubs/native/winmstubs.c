@@ -1,7 +1,7 @@
 /*
  * Stands in for the phone's native libraries: coredll.dll (Windows CE system calls),
  * phone.dll (the dialer), RCTCE.dll (the Wi-Fi call engine) and alteNoUtil.dll (the vendor's
- * key hook and vibrator helper). Every entry point the program's [DllImport]s name is here;
+ * key hook and vibrator helper). Every entry point the program calls is here;
  * each prints one line to stderr with what the program asked for and returns a value that
  * lets the program go on. App.config maps the DLL names to this library.
  *
@@ -121,12 +121,6 @@ void ShowWindow(void *wnd, int32_t show)
 	LOG("ShowWindow(hwnd %p, %d)\n", wnd, show);
 }
 
-int32_t SetActiveWindow(void *wnd)
-{
-	LOG("SetActiveWindow(hwnd %p)\n", wnd);
-	return 1;
-}
-
 int32_t SendMessage(void *wnd, uint32_t msg, uint32_t wParam, uint32_t lParam)
 {
 	LOG("SendMessage(hwnd %p, msg 0x%x, %u, %u)\n", wnd, msg, wParam, lParam);
@@ -170,8 +164,6 @@ void GetSystemInfo(struct SystemInfo *info)
 	memset(info, 0, sizeof *info);
 	info->pageSize = (int32_t)sysconf(_SC_PAGESIZE);
 	info->numberOfProcessors = (int32_t)sysconf(_SC_NPROCESSORS_ONLN);
-	info->activeProcessorMask = 1;
-	info->allocationGranularity = 0x10000;
 }
 
 /* ---- phone.dll ---- */

@@ -148,7 +148,7 @@ namespace ChatServer
                     return PrepareCall(u, Q("dest").Trim(), Q("name").Trim());
                 case "createChatRoom":
                     List<User> targets = Q("target").Split(',').Select(n => Find(n.Trim())).ToList();
-                    if (targets.Count == 0 || targets.Any(t => t == null || t == u)) return Fail("no such user");
+                    if (targets.Any(t => t == null || t == u)) return Fail("no such user");
                     Room made = targets.Count == 1 ? OneToOne(u, targets[0]) : NewRoom(u, targets);
                     return "status=good&altenoId=" + made.Id;
                 case "getChatData":
@@ -379,26 +379,33 @@ namespace ChatServer
         }
 
         /// <summary>
-        /// Stores a prepared call under a fresh secret. dest is a contact id, else name (or dest) is a
-        /// user name or a dialled number.
+        /// Stores a prepared call under a fresh secret. dest is a contact id, else dest, then name, is
+        /// a user name or a dialled number.
         /// </summary>
         private static string PrepareCall(User u, string dest, string name)
         {
             Contact c = u.Contacts.FirstOrDefault(x => x.Id == dest);
-            string to = c?.Key, shown = c?.Name;
-            foreach (string n in new[] { dest, name }.Where(n => to == null && n != "" && n != "-1"))
-            {
-                // A dialled number may come as typed, with spaces and the like between the digits.
-                string number = new string(n.Where(ch => !" -()/.".Contains(ch)).ToArray()).TrimStart('+');
-                if (Find(n) != null) to = shown = Find(n).Name;
-                else if (number.Length > 0 && number.All(char.IsDigit)) to = shown = "+" + number;
-            }
+            string to = c != null ? c.Key : Callee(dest) ?? Callee(name);
+            string shown = c != null ? c.Name : to;
             if (to == null) return Fail("nothing to call");
             string secret;
             do secret = Fresh("0123456789", 8); while (calls.ContainsKey(secret));
             calls[secret] = u.Name + " -> " + to;
             Log("call prepared " + calls[secret] + ", dial " + AccessNumber + " then " + secret);
             return "status=good&dial=" + AccessNumber + "&secret=" + secret + "&dial_name=" + Enc(shown);
+        }
+
+        /// <summary>
+        /// The user named, or the dialled number with its digits only ("+" first); null for neither.
+        /// </summary>
+        private static string Callee(string n)
+        {
+            if (n == "" || n == "-1") return null;
+            User user = Find(n);
+            if (user != null) return user.Name;
+            // A dialled number may come as typed, with spaces and the like between the digits.
+            string number = new string(n.Where(ch => !" -()/.".Contains(ch)).ToArray()).TrimStart('+');
+            return number.Length > 0 && number.All(char.IsDigit) ? "+" + number : null;
         }
 
         private static Room NewRoom(User adder, IEnumerable<User> others)

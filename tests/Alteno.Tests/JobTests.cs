@@ -277,14 +277,16 @@ namespace Alteno.Tests
 		public void S14_J41_LinkInAMessageIsOpened()
 		{
 			Peer bob = new Peer(App.ServerUrl, "bob001", "secret1", false);
-			bob.Do("send_txt.pl?chatroom=alice01&message=News%20at%20http://example.org/news");
-			Assert.True(AppHost.WaitFor(() => ChatLines().Any(l => l.Contains("http://example.org/news"))));
+			// The address is longer than a line, so the list shows it in two parts.
+			string url = "http://example.org/news/2026/12/14/the-whole-story-of-the-day.html";
+			bob.Do("send_txt.pl?chatroom=alice01&message=News%20at%20" + url);
+			Assert.True(AppHost.WaitFor(() => ChatLines().Any(l => l.Contains(url))));
 			ChatForm chat = Chat;
 			System.Windows.Forms.Control list = App.Ui(() => AppHost.Field<System.Windows.Forms.Control>(chat, "chatMessage"));
 			// The newest link is the one in focus once the list has drawn it.
 			App.Ui(() => list.Refresh());
 			string printed = App.NativeOutput(() => App.Key(list, System.Windows.Forms.Keys.Enter));
-			Assert.Contains("ShellExecuteEx(file \"http://example.org/news\"", printed);
+			Assert.Contains("ShellExecuteEx(file \"" + url + "\"", printed);
 		}
 
 		[Fact]

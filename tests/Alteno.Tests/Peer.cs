@@ -9,14 +9,12 @@ namespace Alteno.Tests
 	/// </summary>
 	public sealed class Peer
 	{
-		public readonly string Name;
 		private readonly string server;
 		private string key;
 
 		public Peer(string server, string name, string password, bool create)
 		{
 			this.server = server;
-			Name = name;
 			string sid = Field(Get("create_session.pl"), "sid");
 			key = Field(Get("get_reg_key.pl?name=" + name + "&pass=" + password + "&version=1.0.0&sid=" + sid + (create ? "&new=1" : "")), "key");
 			Get("buddy_txt_list.pl?sid=" + key + "&full=1");

@@ -7,7 +7,7 @@ namespace Alteno.Utils.Cryptography
 	/// <summary>
 	/// Encrypts what the program stores (passwords in the settings, the contact cache file) with
 	/// RC2 under a key of its own, so a later run reads it back. Also gives the id of this
-	/// installation that every request carries.
+	/// machine and user that every request carries.
 	/// </summary>
 	public class RC2CryptoServiceProvider
 	{
