@@ -57,9 +57,23 @@ namespace Alteno.Form
         public BaseForm()
         {
             InitializeComponent();
+            // Mono: see SetBoundsCore.
+            FormBorderStyle = FormBorderStyle.None;
+            StartPosition = FormStartPosition.Manual;
             hook = new KeyboardHook();
             hook.TalkKeyPressed += new KeyboardHook.TalkKeyPressedDelegate(hook_TalkKeyPressed);
             hook.EndKeyPressed += new KeyboardHook.EndKeyPressedDelegate(hook_EndKeyPressed);
+        }
+
+        /// <summary>
+        /// Mono: on the phone every screen fills the working area from its top-left corner, with
+        /// no frame, whatever size its designer or a new menu asks for; with no window manager a
+        /// form would keep those sizes at a cascading place.
+        /// </summary>
+        protected override void SetBoundsCore(int x, int y, int width, int height, BoundsSpecified specified)
+        {
+            Rectangle area = Screen.PrimaryScreen.WorkingArea;
+            base.SetBoundsCore(area.X, area.Y, area.Width, area.Height, BoundsSpecified.All);
         }
 
         //---------------------------------------------

@@ -129,7 +129,7 @@ namespace Alteno.Tests
 		}
 
 		[Fact]
-		public void EveryKeyTheCodeNamesHasATextAndEveryIconAPicture()
+		public void EveryKeyTheCodeNamesHasATextAndEveryIconAVisiblePicture()
 		{
 			var keys = new[] { typeof(KeyNonBrand), typeof(KeyBrand), typeof(KeyHelp), typeof(KeyTerms) }
 				.SelectMany(t => t.GetFields(BindingFlags.Public | BindingFlags.Static)).Select(f => (string)f.GetValue(null)).ToList();
@@ -143,6 +143,9 @@ namespace Alteno.Tests
 			{
 				Hashtable icons = (Hashtable)typeof(ResourceManager).GetField(table, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 				Assert.DoesNotContain(icons.Values.Cast<string>(), name => !(pictures.GetObject(name) is System.Drawing.Image));
+				// Drawn with their top-left colour as the transparent one, they keep a visible body.
+				Assert.DoesNotContain(icons.Values.Cast<string>().Select(name => (System.Drawing.Bitmap)pictures.GetObject(name)),
+					b => Alteno.Component.ListBoxEx.GetMaskColor(b).ToArgb() == b.GetPixel(b.Width / 2, b.Height / 2).ToArgb());
 			}
 		}
 	}
