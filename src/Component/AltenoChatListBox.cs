@@ -558,7 +558,8 @@ namespace Alteno.Component
                                     istart = start;
                                     if ((start = chatMessage.Text.IndexOf(" ", istart)) != -1)
                                     {
-                                        chatMessage.HttpEnd[number] = start;
+                                        // The link's last character, just before the space.
+                                        chatMessage.HttpEnd[number] = start - 1;
                                         bmove = true;
                                         istart = start;
                                     }

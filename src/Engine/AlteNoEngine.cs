@@ -1386,6 +1386,7 @@ namespace Alteno.Engine
                     String msg = Alteno.Utils.Tokenizer.ExtractSingleField(result, "msg=");
                     ActionResponse errRsp = new ActionResponse(ActionResponse.ResponseStatus.USERNAME_PASSWORD_INVALIDATE);
                     errRsp.Message = msg;
+                    errRsp.RepuestState = httpState;
 
                     if (savedLoginInterface != null)
                         savedLoginInterface.ProcessResponse(errRsp);

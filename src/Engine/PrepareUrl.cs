@@ -339,7 +339,8 @@ namespace Alteno.Engine
         }
 
         /// <summary>
-        /// An empty or blank language falls back to "EN". A BaseUrl of "0" uses a fixed help host.
+        /// An empty or blank language falls back to "EN". A BaseUrl of "0" uses a fixed help host;
+        /// with none known yet (before the first session) the server setting is used.
         /// </summary>
         public virtual string FetchHelpUrl()
         {
@@ -354,6 +355,8 @@ namespace Alteno.Engine
 
             if (proper.BaseUrl == "0")
                 baseUrl = "https://app1.example";
+            else if (String.IsNullOrEmpty(proper.BaseUrl))
+                baseUrl = proper.DefaultSkHost;
             else
                 baseUrl = proper.BaseUrl;
 

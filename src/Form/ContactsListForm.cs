@@ -2710,9 +2710,9 @@ namespace Alteno.Form
                         break;
                     case PrepareUrl.HttpStates.HTTP_STATE_CREATE_SESSION:
                     case PrepareUrl.HttpStates.HTTP_STATE_GET_REG_KEY:
-                        // A login response carrying a non-blank Url opens the upgrade form.
-                        // IN_PROGRESS continues with the first buddy refresh, and any other
-                        // failure returns to sign-in.
+                        // A login response carrying a non-blank Url opens the upgrade form, whose
+                        // Continue resumes as IN_PROGRESS does, with the first buddy refresh. Any
+                        // other failure returns to sign-in.
                         if (actionResponse is LoginResponse &&
                             ((LoginResponse)actionResponse).Url != null &&
                             ((LoginResponse)actionResponse).Url.Trim().Length > 0)
@@ -2720,6 +2720,8 @@ namespace Alteno.Form
                             UpgradeForm upgradeForm = new UpgradeForm();
                             upgradeForm.InitText((LoginResponse)actionResponse);
                             upgradeForm.ShowDialog();
+                            if (upgradeForm.ContinueStates)
+                                AlteNoEngine.Instance.RefreshFrist(this, actionResponse.CancelPacker);
                             upgradeForm.Dispose();
                         }
                         else if (actionResponse.Status == ActionResponse.ResponseStatus.IN_PROGRESS)

@@ -342,9 +342,9 @@ namespace Alteno.Form
 		}
 
 		/// <summary>
-		/// Copies only status, full name and Skype name into new Contacts, so BuddyId read in the
-		/// closing handler comes from a fresh Contacts, not from the participant. The participant
-		/// set is cloned before sorting, which leaves the room's own order untouched.
+		/// Copies status, full name, Skype name and BuddyId (the closing handler hands it on as
+		/// the call's destination) into new Contacts. The participant set is cloned before
+		/// sorting, which leaves the room's own order untouched.
 		/// </summary>
 		public override void RefleshData()
 		{			
@@ -359,6 +359,7 @@ namespace Alteno.Form
 				temp.Status = rcvr.Status;
 				temp.FullName = rcvr.FullName;
 				temp.SkypeName = rcvr.SkypeName;
+				temp.BuddyId = rcvr.BuddyId;
 				cl.Add(temp);					
 			}
 			this.participantsView.UpdateContactsItem(cl);

@@ -706,10 +706,12 @@ namespace Alteno.Form
             {
                 string text = this.txtPhoneNo.Text;
                 
-                // If the number is not valid, focus returns to the field with the cursor placed
-                // after the trimmed text, and none of the settings are written.
+                // If the number is not valid, the dialog stays open and focus returns to the
+                // field with the cursor placed after the trimmed text; none of the settings are
+                // written.
                 if(ValidUtils.IsValidNumber(text) != SkypeValidCode.STATUS_OK)
                 {
+                    e.Cancel = true;
                     this.txtPhoneNo.Focus();
                     this.txtPhoneNo.SelectionStart = this.txtPhoneNo.Text.Trim().Length;
                 }

@@ -63,6 +63,8 @@ namespace ChatServer
 
         public static readonly object Gate = new object();
 
+        public static Version Newest;
+
         /// <summary>The number the phone dials to reach the gateway's call service.</summary>
         private const string AccessNumber = "+15550100";
         private const int RefreshSeconds = 10, LiveSeconds = 40;
@@ -107,7 +109,7 @@ namespace ChatServer
                     return "status=good&sid=" + temp + "&baseurl=" + BaseUrl + "&callurl=" + BaseUrl;
                 case "get_reg_key":
                     who = Q("name");
-                    return RegKey(Q("name"), Q("pass"), Q("sid"), Q("new") == "1", Q("fwdnbr"));
+                    return RegKey(Q("name"), Q("pass"), Q("sid"), Q("new") == "1", Q("fwdnbr"), Q("version"));
                 case "logoff":
                     if (sessions.TryGetValue(Q("sid"), out Session gone)) { who = gone.User?.Name ?? Q("sid"); End(gone); }
                     return "status=good";
@@ -186,7 +188,7 @@ namespace ChatServer
 
         private static User Find(string name) => users.TryGetValue(name ?? "", out User u) ? u : null;
 
-        private static string RegKey(string name, string pass, string temp, bool create, string sentFwd)
+        private static string RegKey(string name, string pass, string temp, bool create, string sentFwd, string version)
         {
             if (!tempIds.Contains(temp)) return Fail("session not created");
             User u = Find(name);
@@ -207,8 +209,13 @@ namespace ChatServer
             string fwd = refusal == null ? u.Fwd : sentFwd.Trim();
             string match = refusal != null || (fwd != "" && fwd == sentFwd.Trim()) ? "1" : "0";
             return "status=good&key=" + s.Key + "&baseurl=" + BaseUrl + "&dial=" + AccessNumber + "&fwdnbr=" + Enc(fwd).Replace("%2B", "+")
-                + "&match=" + match + "&ver=1.0&pushurl=" + PushUrl;
+                + "&match=" + match + "&ver=1.0&pushurl=" + PushUrl + Upgrade(version);
         }
+
+        /// <summary>The newest client (the third start argument) offered to an older one, downloaded from here.</summary>
+        private static string Upgrade(string version) =>
+            Newest != null && Version.TryParse(version, out Version v) && v < Newest
+                ? "&upg=1&caption=Upgrade&msg=" + Enc("Version " + Newest + " is available.") + "&url=" + BaseUrl + "/alteno.cab" : "";
 
         private static void End(Session s)
         {

@@ -1,7 +1,8 @@
 // Stands in for the chat and call gateway the client signs in to: the HTTP scripts under /script/
 // and the push channel. It listens on 127.0.0.1 only, keeps all state in memory for the life of the
-// process and prints one line per request and per push event.
-//   mono ChatServer.exe [httpPort] [pushPort]      (defaults 8080 8081)
+// process and prints one line per request and per push event. With a newest client version, older
+// clients are offered an upgrade when they sign in.
+//   mono ChatServer.exe [httpPort] [pushPort] [newestVersion]      (defaults 8080 8081, no offer)
 using System;
 using System.Collections.Generic;
 using System.Net;
@@ -23,6 +24,7 @@ namespace ChatServer
         {
             if (args.Length > 0) HttpPort = int.Parse(args[0]);
             if (args.Length > 1) PushPort = int.Parse(args[1]);
+            if (args.Length > 2) Gateway.Newest = Version.Parse(args[2]);
             var http = new HttpListener();
             http.Prefixes.Add(BaseUrl + "/");
             http.Start();

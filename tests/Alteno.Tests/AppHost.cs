@@ -21,7 +21,6 @@ namespace Alteno.Tests
 	{
 		private static AppHost instance;
 		private static readonly object sync = new object();
-		private Process server;
 		private Thread uiThread;
 		public string ServerUrl;
 		public readonly List<string> ServerLog = new List<string>();
@@ -50,6 +49,11 @@ namespace Alteno.Tests
 			}
 		}
 
+		private static string LogFile
+		{
+			get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "server.log"); }
+		}
+
 		private static int FreePort()
 		{
 			TcpListener l = new TcpListener(IPAddress.Loopback, 0);
@@ -61,22 +65,45 @@ namespace Alteno.Tests
 
 		private AppHost()
 		{
-			int http = FreePort(), push = FreePort();
-			ServerUrl = "http://127.0.0.1:" + http;
-			server = Process.Start(new ProcessStartInfo("mono", "stubs/server/bin/Debug/net48/ChatServer.exe " + http + " " + push)
-			{
-				WorkingDirectory = RepoRoot, UseShellExecute = false, RedirectStandardOutput = true
-			});
 			// Kept in server.log beside the tests too, to read after a failed run.
-			string logFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "server.log");
-			File.Delete(logFile);
-			server.OutputDataReceived += (s, e) => { if (e.Data != null) lock (ServerLog) { ServerLog.Add(e.Data); File.AppendAllText(logFile, e.Data + "\n"); } };
-			server.BeginOutputReadLine();
-			AppDomain.CurrentDomain.ProcessExit += (s, e) => { try { server.Kill(); } catch { } };
-			WaitFor(() => ServerSaid("listening"));
+			File.Delete(LogFile);
+			ServerUrl = StartServer(ServerLog);
 
 			// The settings live in Mono's registry: start from none, as a new install.
 			Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree(@"Software\alteNo", false);
+			StartProgram();
+		}
+
+		/// <summary>
+		/// The program started once more (in another domain of this process, since its state is
+		/// in singletons), with the settings the first run left, pointed at the server.
+		/// </summary>
+		public AppHost(string serverUrl)
+		{
+			ServerUrl = serverUrl;
+			StartProgram();
+		}
+
+		/// <summary>
+		/// Starts the server stand-in on free loopback ports, with the newest client version if one
+		/// is given, and returns its address; its lines go to the log.
+		/// </summary>
+		public static string StartServer(List<string> log, string newest = "")
+		{
+			int http = FreePort(), push = FreePort();
+			Process server = Process.Start(new ProcessStartInfo("mono", "stubs/server/bin/Debug/net48/ChatServer.exe " + http + " " + push + " " + newest)
+			{
+				WorkingDirectory = RepoRoot, UseShellExecute = false, RedirectStandardOutput = true
+			});
+			server.OutputDataReceived += (s, e) => { if (e.Data != null) lock (log) { log.Add(e.Data); File.AppendAllText(LogFile, e.Data + "\n"); } };
+			server.BeginOutputReadLine();
+			AppDomain.CurrentDomain.ProcessExit += (s, e) => { try { server.Kill(); } catch { } };
+			WaitFor(() => { lock (log) return log.Any(l => l.Contains("listening")); });
+			return "http://127.0.0.1:" + http;
+		}
+
+		private void StartProgram()
+		{
 			uiThread = new Thread(() =>
 			{
 				MethodInfo main = typeof(Alteno.Form.BaseForm).Assembly.EntryPoint;

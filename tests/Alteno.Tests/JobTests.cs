@@ -20,6 +20,8 @@ namespace Alteno.Tests
 		{
 			TermsOfServiceForm terms = App.Form<TermsOfServiceForm>();
 			Assert.Contains(AppHost.Res("tos_title"), App.TextOf(terms));
+			// As on the phone, a screen fills the screen from its top-left corner.
+			Assert.Equal(System.Windows.Forms.Screen.PrimaryScreen.WorkingArea, App.Ui(() => terms.Bounds));
 			App.Click(terms, "cmd_agree");
 			App.Click(App.Form<FirstLaunchMessageForm1>(), "cmd_continue");
 			App.Click(App.Form<FirstLaunchMessageForm2>(), "cmd_continue");
@@ -27,6 +29,15 @@ namespace Alteno.Tests
 			App.Form<SignInOrCreateAccountForm>();
 			Assert.True(AppHost.WaitFor(() => !App.IsOpen<SignInForm>()));
 			Assert.NotEqual("", ConfigManager.Instance.FirstTime);
+		}
+
+		[Fact]
+		public void S01a_J23_HelpOpensFromTheFirstScreenOfANewInstall()
+		{
+			// No session has named a server address yet: help asks the server the program is set to.
+			App.ClickItem(App.Form<SignInOrCreateAccountForm>(), "menuItemHelp");
+			Assert.True(AppHost.WaitFor(() => App.ServerSaid("getHelp.pl", "lang=EN")));
+			App.ProgressClosed();
 		}
 
 		[Fact]
@@ -198,8 +209,14 @@ namespace Alteno.Tests
 		{
 			App.Click(Contacts, "cmd_settings");
 			SettingDialogForm settings = App.Form<SettingDialogForm>();
-			App.SetText(settings, "txtPhoneNo", "+44 20 7946 0002");
+			App.SetText(settings, "txtPhoneNo", "12ab");
 			App.Ui(() => AppHost.Field<System.Windows.Forms.ComboBox>(settings, "cbxIsAtSgIn").SelectedIndex = 0);
+			App.Click(settings, "cmd_done");
+			// A wrong number keeps the screen open with the other changes.
+			App.Click(App.Notice("note_tel_number_contains_letter"), "cmd_ok");
+			Assert.True(App.IsOpen<SettingDialogForm>());
+			Assert.Equal(0, App.Ui(() => AppHost.Field<System.Windows.Forms.ComboBox>(settings, "cbxIsAtSgIn").SelectedIndex));
+			App.SetText(settings, "txtPhoneNo", "+44 20 7946 0002");
 			App.Click(settings, "cmd_done");
 			Assert.True(AppHost.WaitFor(() => App.ServerSaid("set_call_fwd.pl [alice01]", "nbr=+442079460002")));
 			Assert.Equal("Y", ConfigManager.Instance.IsAutoLogin);
@@ -287,6 +304,13 @@ namespace Alteno.Tests
 			App.Ui(() => list.Refresh());
 			string printed = App.NativeOutput(() => App.Key(list, System.Windows.Forms.Keys.Enter));
 			Assert.Contains("ShellExecuteEx(file \"" + url + "\"", printed);
+
+			// A link followed by more text opens without the text.
+			bob.Do("send_txt.pl?chatroom=alice01&message=see%20http://example.org/page%20please");
+			Assert.True(AppHost.WaitFor(() => ChatLines().Any(l => l.Contains("please"))));
+			App.Ui(() => list.Refresh());
+			printed = App.NativeOutput(() => App.Key(list, System.Windows.Forms.Keys.Enter));
+			Assert.Contains("ShellExecuteEx(file \"http://example.org/page\"", printed);
 		}
 
 		[Fact]
@@ -362,7 +386,7 @@ namespace Alteno.Tests
 			App.Ui(() => AppHost.Field<Alteno.Component.ContactsListView>(participants, "participantsView").SelectedIndex = 0);
 			Alteno.Model.DataRepository.Instance.LastCallDialName = null;
 			App.Click(participants, "cmd_call");
-			Assert.True(AppHost.WaitFor(() => App.ServerSaidSince(mark, "prepare_call.pl [alice01]", "name=bob001", "secret=")));
+			Assert.True(AppHost.WaitFor(() => App.ServerSaidSince(mark, "prepare_call.pl [alice01]", "name=bob001", "dest=bob001", "secret=")));
 			AssertCalled("bob001");
 		}
 
@@ -567,6 +591,8 @@ namespace Alteno.Tests
 
 			int mark = App.Mark();
 			App.SetText(signIn, "txtPassword", "secret1");
+			// From the next start on (S33), the program signs in by itself.
+			App.Ui(() => AppHost.Field<System.Windows.Forms.CheckBox>(signIn, "chkBoxAuto").Checked = true);
 			App.Click(signIn, "cmd_sign_in");
 			Assert.True(AppHost.WaitFor(() => App.ServerSaidSince(mark, "buddy_txt_list.pl [alice01]", "bob001")));
 			Assert.Contains(Shown(0), c => c.StartsWith("bob001:"));
@@ -580,6 +606,63 @@ namespace Alteno.Tests
 			Assert.True(AppHost.WaitFor(() => App.ServerSaidSince(mark, "logoff.pl")));
 			// Every screen is closed and the engine stops; outside a test, the process then ends.
 			Assert.True(AppHost.WaitFor(() => Alteno.Engine.AlteNoEngine.Instance.IsExit && !App.IsOpen<ContactsListForm>()));
+		}
+
+		[Fact]
+		public void S33_J3_J8_NextStartIsOfferedAnUpgradeThatIsContinuedThenAccepted()
+		{
+			Assert.Equal("Y", ConfigManager.Instance.IsAutoLogin);
+			// A server that knows a newer client, and not the account (as after a restart).
+			string server = AppHost.StartServer(new System.Collections.Generic.List<string>(), "2.0");
+			System.AppDomain next = System.AppDomain.CreateDomain("next start", null, System.AppDomain.CurrentDomain.SetupInformation);
+			next.SetData("server", server);
+			string printed = App.NativeOutput(() => next.DoCallBack(NextStart));
+			Assert.True(next.GetData("failure") == null, (string)next.GetData("failure"));
+			Assert.Contains("ShellExecuteEx(file \"" + server + "/alteno.cab\"", printed);
+		}
+
+		/// <summary>
+		/// The program's next start, in a domain of its own (its state is in singletons); a
+		/// failure is handed back as text.
+		/// </summary>
+		private static void NextStart()
+		{
+			try { NextStartSteps(); }
+			catch (System.Exception e) { System.AppDomain.CurrentDomain.SetData("failure", e.ToString()); }
+		}
+
+		private static void NextStartSteps()
+		{
+			string server = (string)System.AppDomain.CurrentDomain.GetData("server");
+			AppHost next = new AppHost(server);
+			// Signing in by itself, it is offered the upgrade; Continue goes on to the refusal,
+			// which returns to sign-in.
+			next.ClickItem(next.Form<UpgradeForm>(), "menuItem2");
+			next.Click(next.Form<NotificationForm>(f => AppHost.Field<string>(f, "content") == "wrong name or password"), "cmd_ok");
+
+			// Signing in by hand, once the account is there (with this phone's number, so that it
+			// is not asked for): Continue opens the contact list.
+			new Peer(server, "alice01", "secret1", true).Do("set_call_fwd.pl?act=0&nbr=" + System.Uri.EscapeDataString(ConfigManager.Instance.ForwardNumber));
+			SignIn(next);
+			next.ClickItem(next.Form<UpgradeForm>(), "menuItem2");
+			next.Click(next.Form<ContactsListForm>(), "cmd_sign_out");
+
+			// Accepted at the next sign-in: the address is opened and the program ends.
+			SignIn(next);
+			next.ClickItem(next.Form<UpgradeForm>(), "menuItem1");
+			Assert.True(AppHost.WaitFor(() => Alteno.Engine.AlteNoEngine.Instance.IsExit && System.Windows.Forms.Application.OpenForms.Count == 0));
+		}
+
+		/// <summary>
+		/// Signs in by hand once the session before has ended and the contact list has gone (a
+		/// user takes longer than that).
+		/// </summary>
+		private static void SignIn(AppHost host)
+		{
+			Assert.True(AppHost.WaitFor(() => ConfigManager.Instance.SessionId == "" && !host.IsOpen<ContactsListForm>()));
+			SignInForm signIn = host.Form<SignInForm>();
+			host.SetText(signIn, "txtPassword", "secret1");
+			host.Click(signIn, "cmd_sign_in");
 		}
 	}
 }
