@@ -964,7 +964,7 @@ namespace Alteno.Component
 				if (allitemHeight > Height)
 				{
                     // The scroll position is scaled proportionally to the new range. This divides
-                    // by the old range, so it assumes that range is not zero.
+                    // by the old range, so it is skipped when that range is zero.
                     int oldMax = vScroll.Maximum - vScroll.LargeChange + 1;
 					
 					vScroll.Visible = true;
@@ -972,7 +972,8 @@ namespace Alteno.Component
 					// Maximum is set 2 pixels past the content so the last line is not clipped.
 					vScroll.Maximum = allitemHeight +2;
 
-                    vScroll.Value = vScroll.Value * (vScroll.Maximum - vScroll.LargeChange + 1) / oldMax;
+                    if (oldMax > 0)
+                        vScroll.Value = vScroll.Value * (vScroll.Maximum - vScroll.LargeChange + 1) / oldMax;
 				}		
 				else
 				{
@@ -1054,7 +1055,7 @@ namespace Alteno.Component
                     ChatMessage chatMessage = (ChatMessage)httpFocusedItemList[number];
                     for (int i = 0; i < chatMessage.HttpInedx.Length; i++)
                         if (httpFocusedIndex == chatMessage.HttpInedx[i])
-                            if (chatMessage.HttpEnd[i] != 0)
+                            if (chatMessage.HttpEnd[i] != 0 && chatMessage.HttpEnd[i] != int.MaxValue)
                                 strbuilder.Append(chatMessage.Text.Substring(chatMessage.HttpStart[i], chatMessage.HttpEnd[i] + 1 - chatMessage.HttpStart[i]));
                             else
                                 strbuilder.Append(chatMessage.Text.Substring(chatMessage.HttpStart[i], chatMessage.Text.Length - chatMessage.HttpStart[i]));
@@ -1110,7 +1111,7 @@ namespace Alteno.Component
 						ChatMessage chatMessage = (ChatMessage)httpFocusedItemList[number];
 						for (int i = 0; i < chatMessage.HttpInedx.Length; i++)
 							if (httpFocusedIndex == chatMessage.HttpInedx[i])
-								if (chatMessage.HttpEnd[i] != 0)
+								if (chatMessage.HttpEnd[i] != 0 && chatMessage.HttpEnd[i] != int.MaxValue)
 									strbuilder.Append(chatMessage.Text.Substring(chatMessage.HttpStart[i], chatMessage.HttpEnd[i] + 1 - chatMessage.HttpStart[i]) );
 								else
 									strbuilder.Append(chatMessage.Text.Substring(chatMessage.HttpStart[i], chatMessage.Text.Length - chatMessage.HttpStart[i]));
