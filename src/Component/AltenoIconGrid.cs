@@ -261,11 +261,16 @@ namespace Alteno.Component
 		{
 			if (this.Visible)
 			{
-				this.EraseFocus() ;
 				// The cell is computed from a fixed 25-pixel step rather than from cellsize.
-				this.selectedPt.X = e.X / 25 ;
-				this.selectedPt.Y  = (e.Y + this.vScroll.Value ) / 25;
-				this.PaintFocus() ;
+				int x = e.X / 25 ;
+				int y = (e.Y + this.vScroll.Value ) / 25;
+				if (this.alteNoGifList != null && x < this.colCount && y * this.colCount + x < this.alteNoGifList.Count)
+				{
+					this.EraseFocus() ;
+					this.selectedPt.X = x ;
+					this.selectedPt.Y  = y ;
+					this.PaintFocus() ;
+				}
 				base.OnMouseDown (e);
 			}
 		}
