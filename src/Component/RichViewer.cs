@@ -116,7 +116,7 @@ namespace Alteno.Component
         {
             base.OnPaint(pe);
             Size size = new Size(0, 0);
-            if (headIcon != null)
+            if (headIcon != null && headIcon.Image != null)
             {
                 // The icon is skipped once it has scrolled completely above the top.
                 if (headIcon.Location.Y - vScrollBar.Value + headIcon.Image.Height > 0)
@@ -227,7 +227,7 @@ namespace Alteno.Component
                 // first matching link opens.
                 if (rtb.IsUrl && PointInRect(new Point(e.X, e.Y), new Rectangle(rtb.X, rtb.Y - vScrollBar.Value, rtb.Width, rtb.Height)))
                 {
-                    if (rtb.Url.StartsWith("http://") == true)
+                    if (rtb.Url.StartsWith("http://") == true || rtb.Url.StartsWith("https://") == true)
                         HelpUtil.exec(rtb.Url, null);
                     else
                         HelpUtil.exec("http://" + rtb.Url, null);
@@ -253,9 +253,9 @@ namespace Alteno.Component
             {
                 vScrollBar.Height = Height;
                 vScrollBar.Left = Width - vScrollBar.Width;
-                // Top is the control's own top within its parent, while the scroll bar is
-                // positioned in this control's client coordinates.
-                vScrollBar.Top = Top;
+                // The scroll bar is positioned in this control's client coordinates, so its top
+                // is 0.
+                vScrollBar.Top = 0;
                 vScrollBar.SmallChange = 13;
                 // A page is one full view height, and Maximum is the whole content height.
                 vScrollBar.LargeChange = vScrollBar.Height;
@@ -268,6 +268,7 @@ namespace Alteno.Component
                 // CreateGraphics is called on each pass and the result is never disposed.
                 FormatText(size, CreateGraphics());
                 vScrollBar.Hide();
+                vScrollBar.Value = 0;
             }
             Invalidate();
         }
@@ -423,9 +424,17 @@ namespace Alteno.Component
                         objectlist.Add(rtb);
 
                     }
+                    else if (words.Length == 1)
+                    {
+                        rtb = new RichStringBlock(rts);
+                        rtb.Text = words[0];
+                        rtb.Location = new Point(reletiveLoc.X, reletiveLoc.Y);
+                        rtb.Size = new Size((int)gp.MeasureString(rtb.Text, rts.Font).Width, fontHeight);
+                        objectlist.Add(rtb);
+                    }
 
-                    // Continues after the last block placed. With a single piece, nothing new was
-                    // placed, so the previous run's block is used here.
+                    // Continues after the last block placed. A single piece is placed as one
+                    // block on the current line.
                     if (rtb != null)
                     {
                         if (reletiveLoc.X + rtb.Size.Width + spaceWid < size.Width && rtb.Text != "")
