@@ -933,12 +933,13 @@ namespace Alteno.Engine
                 return;
             }
             // Redirect and unauthorized results are retried against the redirect URL until retries
-            // reaches MAX_RETRIES (2). The counter is never reset here, so it counts across all
-            // requests for the life of the engine, not per request.
+            // reaches MAX_RETRIES (2). The counter is reset when the limit is reached or when a
+            // result other than a redirect or unauthorized reply arrives.
             if (("URL_REDIRECTED" == iResult) || ("URL_UNAUTHORIZED" == iResult))
             {
                 if (this.retries == MAX_RETRIES)
                 {
+                    this.retries = 0;
                     StopOnError(iResult, iRedirectUrl, ActionResponse.ResponseStatus.STATUS_ERROR, iResponseHandler, iId, iExtraInfo);
                     return;
                 }
@@ -951,6 +952,7 @@ namespace Alteno.Engine
                 }
                 return;
             }
+            this.retries = 0;
             if ("CONNECTION_NOT_FOUND" == iResult)
             {
                 ProcessNotConnection(iResult, iRedirectUrl, iId, iExtraInfo, iResponseHandler);
@@ -1558,9 +1560,8 @@ namespace Alteno.Engine
 					
 					long theTime = System.DateTime.Now.ToFileTime();
 
-                    // theRoom is read here before the null check further down, so a room that has
-                    // since been removed throws at this point.
-                    string[] resourceParams = { theRoom.Topic };
+                    // A room that has since been removed gives an empty topic in the message.
+                    string[] resourceParams = { (null != theRoom) ? theRoom.Topic : "" };
                     string theMsg = Alteno.Framework.ResourceManager.Instance.GetResourceString("cannot_change_topic_msg_body",resourceParams);
 					theList.SendMegErrorEvent(iChangedTopic.ChatRoomId, Alteno.Framework.ConfigManager.Instance.Username, iChangedTopic.TimeStamp, theMsg);
 
@@ -1808,7 +1809,13 @@ namespace Alteno.Engine
             // local list is restored to the old entry.
             if (null == iResult || null == status || 0 != String.CompareOrdinal(status, "OK") && 0 != String.CompareOrdinal(status, "good"))
             {
-                EditAddSkypeoutBuddy(Alteno.Utils.AltenoUtils.FilterSkypeOutNumber(((Contacts)contactsList[0]).SkypeName), ((Contacts)contactsList[0]).FullName, contactsList, (IDefaultHandlerInterface)iResponseHandler);
+                if (!Object.ReferenceEquals(contactsList[0], contactsList[1]))
+                {
+                    ContactsList rollbackList = new ContactsList();
+                    rollbackList.Add((Contacts)contactsList[0]);
+                    rollbackList.Add((Contacts)contactsList[0]);
+                    EditAddSkypeoutBuddy(Alteno.Utils.AltenoUtils.FilterSkypeOutNumber(((Contacts)contactsList[0]).SkypeName), ((Contacts)contactsList[0]).FullName, rollbackList, (IDefaultHandlerInterface)iResponseHandler);
+                }
                 Alteno.Model.ContactManager theList = Alteno.Model.DataRepository.Instance.BuddyList;
 
                 theList.RemoveBuddy(((Contacts)contactsList[1]).SkypeName);
