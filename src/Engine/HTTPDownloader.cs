@@ -84,11 +84,12 @@ namespace Alteno.Engine
 			timeoutCallback = new TimerCallback(DownloadTimeout);
 			// This is a one-shot timer, since a period of 0 fires it once. If it fires before
 			// GetResponse returns, DownloadTimeout reports the failure itself. Download then
-			// returns TIME_OVER, and DownloadFinished can be called twice for the same request.
+			// returns TIME_OVER, and Run does not report it a second time.
 			timeoutTimer = new Timer(timeoutCallback, null, 40000, 0);
-			// The callback always receives the result, including the status-string constants, with
-			// a timed-out flag of false.
-			callback.DownloadFinished(id, Download(), false, redirectUrl, responseHandler, extraInfo, cp);
+			// Unless the timer has fired, the callback receives the result, including the
+			// status-string constants, with a timed-out flag of false.
+			String result = Download();
+			if (!isTimeout) callback.DownloadFinished(id, result, false, redirectUrl, responseHandler, extraInfo, cp);
 		}
 		
 		/// <summary>
@@ -166,7 +167,15 @@ namespace Alteno.Engine
 					}
 					
 					if (outputStream != null) outputStream.Close();
-					response = (HttpWebResponse) request.GetResponse();
+					try
+					{
+						response = (HttpWebResponse) request.GetResponse();
+					}
+					catch (System.Net.WebException we)
+					{
+						response = we.Response as HttpWebResponse;
+						if (response == null) throw;
+					}
 					// disable timer
 					if (isTimeout)
 					{
