@@ -106,7 +106,8 @@ namespace Alteno.Engine
 				String oldSidStr = sendUrl.Substring(sidPos + "&sid=".Length);
 				sidPos = oldSidStr.IndexOf("&");
 				if (sidPos >= 0) oldSidStr = oldSidStr.Substring(0, sidPos);
-				if (oldSidStr != newSid) sendUrl = sendUrl.Replace(oldSidStr, newSid);
+				if (oldSidStr.Length == 0) sendUrl = sendUrl.Insert(sendUrl.IndexOf("&sid=") + "&sid=".Length, newSid ?? "");
+				else if (oldSidStr != newSid) sendUrl = sendUrl.Replace(oldSidStr, newSid);
 			}
 		}
 		#endregion
