@@ -541,9 +541,10 @@ namespace Alteno.Engine
 			int size = allRooms.Count;
 			for(int i = 0; i < size; i++) 
 			{
-				// The head is removed only at the end of the pass, so a continue for a null id or
-				// a missing room leaves it in place and the next pass reads the same token again.
+				// The head is removed as soon as it is read, so a continue for a null id or
+				// a missing room moves on to the next token.
 				string singleField = (string)allRooms[0];
+				allRooms.RemoveAt(0);
 				string id = Tokenizer.ExtractSingleField(singleField,"id:",";");
                 string user = Tokenizer.ExtractSingleField(singleField,"adder:",";");
 				string sentTime = Tokenizer.ExtractSingleField(singleField,"start:",";");
@@ -571,7 +572,6 @@ namespace Alteno.Engine
 				if( ( roomParticipants <= 0) || (AltenoUtils.IsEmpty(AltenoUtils.GetChatRoomName(currRoom))) )
                     roomList.DeleteRoomFromList( currRoom );
                 roomList.ResetRoomType(currRoom);                					
-                allRooms.RemoveAt(0);
                 DataRepository.Instance.HaveNewChat = true;
 			}
 		}
@@ -751,9 +751,8 @@ namespace Alteno.Engine
 			else
 			{
 
-				// The new contact decodes buddyName directly, so a '+' name is decoded here,
-				// unlike the lookup key above.
-				Contacts contact= new Contacts(UrlEncoder.Decode(buddyName), UrlEncoder.UTF8Decode(fullName), buddyId, status);
+				// The new contact is stored under the same name used as the lookup key above.
+				Contacts contact= new Contacts(actualName, UrlEncoder.UTF8Decode(fullName), buddyId, status);
 				return contact;
 			}
 
