@@ -28,6 +28,7 @@ namespace Alteno.Form
 
         private bool isConnection = false;
         private PresenceStatus.Status selfstatus;
+        private PresenceStatus.Status previousStatus;
         private Alteno.Component.AltenoIconGrid altenoIconGrid1;
         private MenuItem menuItem;
         private MenuItem subSeparator1;
@@ -915,6 +916,12 @@ namespace Alteno.Form
             if (clearItemConfirmForm.ClickState == ClickStates.CLICK_LEFT)
             {
                 ChatRoom room = ((ChatRoomList)DataRepository.Instance.ChatRoomList).FetchChatRoom(chatId);
+                if (room == null)
+                {
+                    NotificationForm alert = new NotificationForm();
+                    alert.Alert("SM_94");
+                    return;
+                }
                 room.ClearHistory();
                 chatMessage.ClearItem();
             }
@@ -1562,6 +1569,7 @@ namespace Alteno.Form
                     if (!actionResponse.OK)
                     {
                         ProcessNetWorkError(actionResponse);
+                        DataRepository.Instance.SelfInfo.Status = previousStatus;
                         statusIcon.Image = AltenoUtils.GetUserStateImage();
                         this.statusIcon.Refresh();
                         this.headPanel.Refresh();
@@ -2004,6 +2012,7 @@ namespace Alteno.Form
             ListQueryForm buddyStatusListQF = AltenoUtils.alertListQuery("SM-2", Alteno.Model.DataRepository.Instance.SelfInfo.Status);
             if (buddyStatusListQF.State == ClickStates.CLICK_LEFT)
             {
+                previousStatus = Alteno.Model.DataRepository.Instance.SelfInfo.Status;
                 ListItem qlStatus = buddyStatusListQF.SelectItem;
 
                 // ImageIndex 0 to 3 maps to online, away, not available and invisible. Each branch
