@@ -126,6 +126,7 @@ namespace Alteno.Form
         private MenuItem chatSeparator3;
         private MenuItem chatSeparator4;
         private Status selfstatus;
+        private Status previousStatus;
         private string lastChatRoomId;
         private string oldSearchKey;
         private MenuItem chatBalanceMenuItem;
@@ -1863,6 +1864,7 @@ namespace Alteno.Form
             ListQueryForm listForm = AltenoUtils.alertListQuery("SM-2", DataRepository.Instance.SelfInfo.Status);
             if (listForm.State == ClickStates.CLICK_LEFT)
             {
+                previousStatus = DataRepository.Instance.SelfInfo.Status;
                 ListItem s = listForm.SelectItem;
                 switch (s.ImageIndex)
                 {
@@ -2814,6 +2816,7 @@ namespace Alteno.Form
                         if (!actionResponse.OK)
                         {
                             ProcessNetWorkError(actionResponse);
+                            DataRepository.Instance.SelfInfo.Status = previousStatus;
                             PresenceStatusPictureBox.Image = Alteno.Utils.AltenoUtils.GetUserStateImage();
                             PresenceStatusPictureBox.Refresh();
                             contactsHeaderPanel.Refresh();
@@ -2913,9 +2916,9 @@ namespace Alteno.Form
             {
                 return;
             }
-            // Create-chat responses skip the queue and are handled at once on the caller's thread.
-            // That is why the create-chat branch reaches the UI through Invoke.
-            ProcessCurResponse(createChatResponse);
+            // Create-chat responses skip the queue, whose timer is stopped while the chat screen
+            // shows, and are handled on the UI thread as soon as it is free.
+            this.BeginInvoke(new MethodInvoker(delegate { ProcessCurResponse(createChatResponse); }));
         }
 
         public override void ProcessResponse(LoginResponse loginResponse)
