@@ -577,7 +577,7 @@ namespace Alteno.Form
             string year = this.yearComboBox.Text.Trim();
             if (year.Equals("YYYY"))
                 year = "";
-            string gender = this.yearComboBox.Text.Trim();
+            string gender = this.genderComboBox.Text.Trim();
             string country = this.countryComboBox.Text.Trim();
             string state = this.stateTextBox.Text.Trim();
             string city = this.cityTextBox.Text.Trim();
