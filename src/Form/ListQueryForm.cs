@@ -325,7 +325,7 @@ namespace Alteno.Form
                 }
                 listView.Font = font;
                 int i;
-                for (i = 0; i < listViewItems.Length; i++)
+                for (i = 0; listViewItems != null && i < listViewItems.Length; i++)
                 {
                     // Item i uses image i, so imageList and backImageList must be in the same
                     // order as the items.
