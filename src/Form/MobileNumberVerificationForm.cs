@@ -19,6 +19,7 @@ namespace Alteno.Form
         private System.Windows.Forms.Label receiveMobileCallsLbl;
         private System.Windows.Forms.TextBox mobileNumberTextBox;
         bool isFrist=false;
+        private bool closeConfirmed = false;
         private System.Windows.Forms.ComboBox receiveComboBox;
         private System.Windows.Forms.MenuItem menuItem1;
         private System.Windows.Forms.MenuItem menuItem2;
@@ -380,7 +381,7 @@ namespace Alteno.Form
 		/// </summary>
 		private void MobileNumberVerificationForm_Closing(object sender, System.ComponentModel.CancelEventArgs e)
 		{
-            if (ClickState == ClickStates.CLICK_LEFT)
+            if (ClickState == ClickStates.CLICK_LEFT && !closeConfirmed)
             {
                 Logger.Log.Debug("page (Mobile Number Verification Dialog) is closed");
                 // The trimmed text is written back into the box, so a number that fails validation
@@ -409,7 +410,9 @@ namespace Alteno.Form
                 // number that IsValidNumber returned OK for.
                 MobileNumber = number;
                 ClickState = ClickStates.CLICK_LEFT;
+                closeConfirmed = true;
                 this.Close();
+                closeConfirmed = false;
 
                 contactForm.OpenFocusTimer();
                 contactForm.Show();
