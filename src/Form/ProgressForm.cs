@@ -56,6 +56,7 @@ namespace Alteno.Form
         protected override void Dispose(bool disposing)
         {
             // Stops the progress timer if the form is disposed without going through DoClosed.
+            refreshLogo.StopRefreshImage();
             if (processEx1 != null)
             {
                 processEx1.CLoseTimer();
