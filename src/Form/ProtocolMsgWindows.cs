@@ -74,7 +74,7 @@ namespace Alteno.Form
                         if (!AltenoUtils.IsEmpty(userID))
                         {
                             if (userID.IndexOf("//") == 0 && userID.EndsWith("/"))
-                                userID = userID.Substring(0, userID.Length - 1);
+                                userID = userID.Substring(2, Math.Max(0, userID.Length - 3));
 
                             Contacts cont = DataRepository.Instance.BuddyList.FetchBuddy(userID);
                             if (cont != null)
