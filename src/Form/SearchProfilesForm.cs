@@ -216,12 +216,32 @@ namespace Alteno.Form
             // 
             doneItem.Text = "Done";
             doneItem.Click += new EventHandler(doneItem_Click);
+            // Place each field below the one above it, top to bottom, now that every size is set.
+            searchInstructionlbl.Top = searchTitlelbl.Bottom;
+            enterNametextbox.Top = searchInstructionlbl.Bottom;
+            searchAlertInfolbl.Top = enterNametextbox.Bottom;
+            profileCountrylbl.Top = searchAlertInfolbl.Bottom;
+            countryComb.Top = profileCountrylbl.Bottom;
+            profileStateProvlbl.Top = countryComb.Bottom;
+            stateProvtextbox.Top = profileStateProvlbl.Bottom;
+            profileCitylbl.Top = stateProvtextbox.Bottom;
+            citytextbox.Top = profileCitylbl.Bottom;
+            profileLanguagelbl.Top = citytextbox.Bottom;
+            languageComb.Top = profileLanguagelbl.Bottom;
+            profileGenderlbl.Top = languageComb.Bottom;
+            genderComb.Top = profileGenderlbl.Bottom;
+            profileAgeRangelbl.Top = genderComb.Bottom;
+            ageComb.Top = profileAgeRangelbl.Bottom;
+            skypeMecheckbox.Top = ageComb.Bottom;
+            bigPanel.Size = new System.Drawing.Size(312, skypeMecheckbox.Bottom);
             // 
             // vScrollBar1
             // 
             vScrollBar1.Location = new System.Drawing.Point(312, 0);
             vScrollBar1.Size = new System.Drawing.Size(8, bigPanel.Height);
             vScrollBar1.LargeChange = 150;
+            vScrollBar1.Maximum = skypeMecheckbox.Bottom;
+            vScrollBar1.ValueChanged += new EventHandler(vScrollBar1_ValueChanged);
             // 
             // SearchProfilesForm
             // 
@@ -231,6 +251,7 @@ namespace Alteno.Form
             Menu = mainMenu;
             Text = "alteNo:Skype Search";
             KeyDown += new KeyEventHandler(AdvancedSearchForm_KeyDown);
+            Load += new EventHandler(AdvancedSearchForm_Load);
         }
         private PictureBox searchLogoimg;
         private Label searchTitlelbl;
@@ -328,6 +349,10 @@ namespace Alteno.Form
         void advancedItem_Click(object sender, EventArgs e) { changeAdvancedMode(); }
         void basicItem_Click(object sender, EventArgs e) { changeBasicMode(); }
         void doneItem_Click(object sender, EventArgs e) { }
+        private void vScrollBar1_ValueChanged(object sender, EventArgs e)
+        {
+            bigPanel.Top = -vScrollBar1.Value;
+        }
 
         private void AdvancedSearchForm_Load(object sender, EventArgs e)
         {
