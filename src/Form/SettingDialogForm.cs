@@ -299,6 +299,7 @@ namespace Alteno.Form
 				}else{
 					// When the Wi-Fi rows are hidden, the view panel is made the same size as the
 					// main panel so that empty space is not left to scroll.
+					aotoStartCheckBox.Top = cbxIsSoundAlert.Bottom + 10;
 					viewPanel.Size = mainPanel.Size;
 					wifiOption.Visible = false;
 					wifiBox.Visible = false;
