@@ -208,7 +208,7 @@ namespace Alteno.Form
             Graphics graphics = this.CreateGraphics();
 
             this.pbxSplashLogo.Bounds = new System.Drawing.Rectangle(0, 0, this.Width, 40);
-            this.labInstruction.Text = WordWrap.GetWrappedText(new Size(this.labInstruction.Parent.Width - SignInOrCreateAccountForm.landMargin, this.labInstruction.Height), this.labInstruction.Text, this.labInstruction.Font, graphics);
+            this.labInstruction.Text = WordWrap.GetWrappedText(new Size(this.labInstruction.Parent.Width - 32, this.labInstruction.Height), this.labInstruction.Text, this.labInstruction.Font, graphics);
             // Landscape doubles the side gaps, so the label keeps 16 px a side and the buttons 32
             // px a side, and the vertical gaps shrink to 10 px.
             this.labInstruction.Bounds = new Rectangle(SignInOrCreateAccountForm.landMargin, this.pbxSplashLogo.Bottom + 10, this.labInstruction.Parent.Width - 32, (int)graphics.MeasureString(this.labInstruction.Text, this.labInstruction.Font).Height);
