@@ -100,6 +100,7 @@ namespace Alteno.Form
             this.richViewer1.Size = new System.Drawing.Size(169, 260);
             this.richViewer1.Text = "richViewer1";
             this.richViewer1.Title = null;
+            this.Controls.Add(this.richViewer1);
             //
             // ViewProfileForm
             //
