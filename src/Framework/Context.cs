@@ -30,9 +30,8 @@ namespace Alteno.Framework
 
           public void SetAttribute(string strKey, object objVal)
           {
-               // Hashtable.Add throws ArgumentException if strKey is already present, so each key
-               // can be set only once; a null key also throws.
-               hmContext.Add(strKey, objVal);
+               // Setting a key that is already present replaces its value; a null key throws.
+               hmContext[strKey] = objVal;
           }
 
           #endregion
