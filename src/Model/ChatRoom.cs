@@ -130,6 +130,21 @@ namespace Alteno.Model
 			adder = adderUser;
 		}
 
+		private void RemoveOldestEvent()
+		{
+			object oldest = events[0];
+			events.RemoveAt(0);
+			if (oldest is ReceiveMessageList.ReceiveMessageEntry)
+				totalMsgSize -= SupportClass.ToSByteArray(SupportClass.ToByteArray(((ReceiveMessageList.ReceiveMessageEntry) oldest).Info)).Length;
+			else if (oldest is ChatEvent)
+			{
+				ChatEvent evt = (ChatEvent) oldest;
+				if (evt.ChatEventType == ChatEvent.EventType.INCOMING_MESSAGE ||
+					evt.ChatEventType == ChatEvent.EventType.OUTGOING_MESSAGE)
+					totalMsgSize -= SupportClass.ToSByteArray(SupportClass.ToByteArray(evt.Info)).Length;
+			}
+		}
+
 
 
 		/// <summary>
@@ -145,7 +160,7 @@ namespace Alteno.Model
 				//if numof msg is great then max size chat msg
 				// then  remove oldest msg
 				if (totalMsgSize * 2 >= int.Parse(ConfigManager.Instance.ChatMsgHistorySize) * 1024)
-					events.RemoveAt(0);
+					RemoveOldestEvent();
 				events.Add(new ChatEvent(type, from, msg, time));
 				totalMsgSize += SupportClass.ToSByteArray(SupportClass.ToByteArray(msg)).Length;
 			}
@@ -168,7 +183,7 @@ namespace Alteno.Model
 				//if numof msg is great then max size chat msg
 				// then  remove oldest msg
 				if (totalMsgSize * 2 >= int.Parse(ConfigManager.Instance.ChatMsgHistorySize) * 1024)
-					events.RemoveAt(0);
+					RemoveOldestEvent();
 				events.Add(message);
 				totalMsgSize += SupportClass.ToSByteArray(SupportClass.ToByteArray(msg)).Length;
 			}
@@ -208,7 +223,7 @@ namespace Alteno.Model
 				//if numof msg is great then max size chat msg
 				// then  remove oldest msg
 				if (totalMsgSize * 2 >= int.Parse(ConfigManager.Instance.ChatMsgHistorySize) * 1024)
-					events.RemoveAt(0);
+					RemoveOldestEvent();
 				events.Add(new ChatEvent(ChatEvent.EventType.MEMBER_ADDED, from, eventText, timeStamp));
 			}
 			// Called outside the events lock. AddMember checks for duplicates itself, so a
@@ -233,7 +248,7 @@ namespace Alteno.Model
 				//if numof msg is great then max size chat msg
 				// then  remove oldest msg
 				if (totalMsgSize * 2 >= int.Parse(ConfigManager.Instance.ChatMsgHistorySize) * 1024)
-					events.RemoveAt(0);
+					RemoveOldestEvent();
 				events.Add(new ChatEvent(ChatEvent.EventType.MEMBER_REMOVED, from, eventText, timeStamp));
 			}
 			RemoveMember(buddyName);
@@ -270,7 +285,7 @@ namespace Alteno.Model
 				//if numof msg is great then max size chat msg
 				// then  remove oldest msg
 				if (totalMsgSize * 2 >= int.Parse(ConfigManager.Instance.ChatMsgHistorySize) * 1024)
-					events.RemoveAt(0);
+					RemoveOldestEvent();
 				events.Add(new ChatEvent(ChatEvent.EventType.TOPIC_CHANGED, from, eventText, timeStamp));
 			}
 			// The event is recorded before the topic is decoded and set, so the history keeps
@@ -284,7 +299,7 @@ namespace Alteno.Model
 				//if numof msg is great then max size chat msg
 				// then  remove oldest msg
 				if (totalMsgSize * 2 >= int.Parse(ConfigManager.Instance.ChatMsgHistorySize) * 1024)
-					events.RemoveAt(0);
+					RemoveOldestEvent();
 				events.Add(new ChatEvent(ChatEvent.EventType.UNDELIVERED_MESSAGE, from, eventText, timeStamp));
 			}
 		}
