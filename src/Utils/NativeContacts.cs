@@ -43,8 +43,8 @@ namespace Alteno.Utils
                 foreach (Contact contact in session.Contacts.Items)
                 {
                     // The first contact whose FirstName matches is used; a contact with a null
-                    // FirstName throws here and is caught below.
-                    if (contact.FirstName.Equals(userName))
+                    // FirstName is passed over.
+                    if (contact.FirstName != null && contact.FirstName.Equals(userName))
                     {
                         lookuped = contact;
                         break;
@@ -96,7 +96,7 @@ namespace Alteno.Utils
                 for (int i = 0; i < session.Contacts.Items.Count; i++)
                 {
                     Contact contact = session.Contacts.Items[i];
-                    if (contact.FirstName.Equals(userName))
+                    if (contact.FirstName != null && contact.FirstName.Equals(userName))
                     {
                         deleteContact = contact;
                         break;
@@ -136,17 +136,18 @@ namespace Alteno.Utils
             try
             {
                 session = new OutlookSession();
-                // Removes each cached name's contact at most once. Items shifts after a Delete
-                // while i still moves on, so the next contact can be skipped.
+                // Removes each cached name's contact at most once. Items shifts after a Delete,
+                // so i steps back to check the contact that moves into its place.
                 for (int i = 0; i < session.Contacts.Items.Count; i++)
                 {
                     Contact contact = session.Contacts.Items[i];
                     for (int k = 0; k < cacheNumberList.Count; k++)
                     {
-                        if (contact.FirstName.Equals(cacheNumberList[k]))
+                        if (contact.FirstName != null && contact.FirstName.Equals(cacheNumberList[k]))
                         {
                             contact.Delete();
                             cacheNumberList.RemoveAt(k);
+                            i--;
                             break;
                         }
                     }
