@@ -215,7 +215,7 @@ namespace Alteno.Utils
                         // string. Plain characters are emitted one at a time in the mismatch
                         // branch instead.
                         string appendStr = src.Substring(start, appendThreshold);//get the valid string until found emoticon
-                        string img = (string)htSearchTree[tempStr];//get the emoticon value
+                        string img = htSearchTree[tempStr] as string ?? tempStr;//get the emoticon value, or keep the code text
                         resultStr.Append(appendStr).Append(img);
                         temp = head;
                         tempStr = "";
