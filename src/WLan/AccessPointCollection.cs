@@ -86,6 +86,7 @@ namespace Alteno.WLan
             // If the query fails, nothing is added and the list keeps its current entries.
             if (ret)
             {
+                List.Clear();
                 NDIS_802_11_BSSID_LIST l = new NDIS_802_11_BSSID_LIST(query.Data);
                 // NumberOfItems is unsigned. Widening through ulong to long lets it compare
                 // against the int index.
@@ -173,6 +174,7 @@ namespace Alteno.WLan
                 // leak.
                 this.FreeMemory();
                 this.m_lpData = MarshalEx.AllocHGlobal(value.Length);
+                this.m_cbData = (uint) value.Length;
                 MarshalEx.Copy(value, 0, this.m_lpData, value.Length);
             }
         }
