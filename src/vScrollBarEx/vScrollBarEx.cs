@@ -28,10 +28,11 @@ namespace vScrollBarEx
 
 		public void Page_Down()
 		{
-			// Steps by SmallChange and clamps at Maximum.
-			if (this.Value != this.Maximum)
-				if (this.Value+this.SmallChange<this.Maximum)
-					this.Value+=this.SmallChange; else this.Value = this.Maximum;
+			// Steps by SmallChange and clamps at the largest reachable value (Maximum - LargeChange + 1).
+			int maxValue = this.Maximum - this.LargeChange + 1;
+			if (this.Value < maxValue)
+				if (this.Value+this.SmallChange<maxValue)
+					this.Value+=this.SmallChange; else this.Value = maxValue;
 		}
 
 		protected override void OnValueChanged(EventArgs e)
