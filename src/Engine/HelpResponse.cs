@@ -14,7 +14,7 @@ namespace Alteno.Engine
 			get 
 			{
 				if (this.webUrl == null) this.webUrl = "";
-				if (this.webUrl.IndexOf("http://") == -1)
+				if (this.webUrl.IndexOf("http://") == -1 && this.webUrl.IndexOf("https://") == -1)
 				{
 					this.webUrl = "http://" + this.webUrl;
 				}
