@@ -349,6 +349,17 @@ namespace Alteno.Tests
 			App.SetText(chat, "msgInput", "");
 			App.Click(chat, "cmd_insert_emoticon");
 			Assert.True(AppHost.WaitFor(() => App.Ui(() => AppHost.Field<System.Windows.Forms.Control>(chat, "altenoIconGrid1").Visible)));
+			// Taps on the empty cell after the last emoticon, with the last row scrolled into view,
+			// leave the selection as it was.
+			System.Windows.Forms.Control grid = App.Ui(() => AppHost.Field<System.Windows.Forms.Control>(chat, "altenoIconGrid1"));
+			int count = App.Ui(() => AppHost.Field<System.Collections.ArrayList>(grid, "alteNoGifList").Count);
+			int columns = App.Ui(() => AppHost.Field<int>(grid, "colCount"));
+			for (int i = 0; i < count / columns; i++)
+				App.Key(grid, System.Windows.Forms.Keys.Down);
+			int top = App.Ui(() => AppHost.Field<System.Windows.Forms.ScrollBar>(grid, "vScroll").Value);
+			for (int i = 0; i < 2; i++)
+				App.Ui(() => typeof(System.Windows.Forms.Control).GetMethod("OnMouseDown", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+					.Invoke(grid, new object[] { new System.Windows.Forms.MouseEventArgs(System.Windows.Forms.MouseButtons.Left, 1, count % columns * 25 + 5, count / columns * 25 + 5 - top, 0) }));
 			App.Ui(() => AppHost.Field<System.Windows.Forms.MenuItem>(chat, "ItemEmotSelect").PerformClick());
 			Assert.True(AppHost.WaitFor(() => App.Ui(() => AppHost.Field<System.Windows.Forms.TextBox>(chat, "msgInput").Text) != ""));
 			string emoticon = App.Ui(() => AppHost.Field<System.Windows.Forms.TextBox>(chat, "msgInput").Text);
