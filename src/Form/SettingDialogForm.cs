@@ -528,7 +528,7 @@ namespace Alteno.Form
 					// the last combo box present.
 					this.wifiOption.Bounds = new Rectangle(8, this.cbxIsSoundAlert.Bottom + 5, 221, (int)g.MeasureString(Alteno.Utils.WordWrap.GetWrappedText(wifiOption.Size, wifiOption.Text, wifiOption.Font, g), wifiOption.Font).Height);
 					this.wifiBox.Bounds = new Rectangle(8, this.wifiOption.Bottom + 5, 221, 19);
-					this.aotoStartCheckBox.Bounds = new Rectangle(8, this.wifiBox.Bottom + 10, 221, (int)20);
+					this.aotoStartCheckBox.Bounds = new Rectangle(8, this.wifiBox.Bottom + 10, 221, 20);
 
 				}else{
 					this.viewPanel.Bounds = new Rectangle(0, 0, this.ClientSize.Width - 10 , 230);
@@ -543,7 +543,7 @@ namespace Alteno.Form
 					this.cbxIsAtSgIn.Bounds = new Rectangle(8, this.lblIsAtSgInLabel.Bottom + 5, 221, 19);
 					this.lblIsSoundAlertLabel.Bounds = new Rectangle(8, this.cbxIsAtSgIn.Bottom + 5, 221, (int)g.MeasureString(Alteno.Utils.WordWrap.GetWrappedText(lblIsSoundAlertLabel.Size, lblIsSoundAlertLabel.Text, lblIsSoundAlertLabel.Font, g), lblIsSoundAlertLabel.Font).Height);
 					this.cbxIsSoundAlert.Bounds = new Rectangle(8, this.lblIsSoundAlertLabel.Bottom + 5, 221, 19);
-					this.aotoStartCheckBox.Bounds = new Rectangle(8, this.cbxIsSoundAlert.Bottom + 10, 221, (int)20);
+					this.aotoStartCheckBox.Bounds = new Rectangle(8, this.cbxIsSoundAlert.Bottom + 10, 221, 20);
 
 				}
 				// This final assignment replaces the main panel bounds set earlier in the branch.
@@ -571,7 +571,7 @@ namespace Alteno.Form
 					this.cbxIsSoundAlert.Bounds = new Rectangle(8, this.lblIsSoundAlertLabel.Bottom + 5, 221, 19);
 					this.wifiOption.Bounds = new Rectangle(8, this.cbxIsSoundAlert.Bottom + 5, 221, (int)g.MeasureString(Alteno.Utils.WordWrap.GetWrappedText(wifiOption.Size, wifiOption.Text, wifiOption.Font, g), wifiOption.Font).Height);
 					this.wifiBox.Bounds = new Rectangle(8, this.wifiOption.Bottom + 5, 221, 19);
-					this.aotoStartCheckBox.Bounds = new Rectangle(8, this.wifiBox.Bottom + 10, 221, (int)20);
+					this.aotoStartCheckBox.Bounds = new Rectangle(8, this.wifiBox.Bottom + 10, 221, 20);
 
 				}else{
 					this.vScrollBarEx1.Value = 0;
@@ -591,7 +591,7 @@ namespace Alteno.Form
 					this.cbxIsAtSgIn.Bounds = new Rectangle(8, this.lblIsAtSgInLabel.Bottom + 5, 221, 19);
 					this.lblIsSoundAlertLabel.Bounds = new Rectangle(8, this.cbxIsAtSgIn.Bottom + 5, 221, (int)g.MeasureString(Alteno.Utils.WordWrap.GetWrappedText(lblIsSoundAlertLabel.Size, lblIsSoundAlertLabel.Text, lblIsSoundAlertLabel.Font, g), lblIsSoundAlertLabel.Font).Height);
 					this.cbxIsSoundAlert.Bounds = new Rectangle(8, this.lblIsSoundAlertLabel.Bottom + 5, 221, 19);
-					this.aotoStartCheckBox.Bounds = new Rectangle(8, this.cbxIsSoundAlert.Bottom + 10, 221, (int)20);
+					this.aotoStartCheckBox.Bounds = new Rectangle(8, this.cbxIsSoundAlert.Bottom + 10, 221, 20);
 				}
 			}	
 			g.Dispose();
@@ -621,7 +621,7 @@ namespace Alteno.Form
 				this.cbxIsSoundAlert.Bounds = new Rectangle(8, this.lblIsSoundAlertLabel.Bottom + 5, 300, 19);
 				this.wifiOption.Bounds = new Rectangle(8, this.cbxIsSoundAlert.Bottom + 5, 300, (int)g.MeasureString(Alteno.Utils.WordWrap.GetWrappedText(wifiOption.Size, wifiOption.Text, wifiOption.Font, g), wifiOption.Font).Height);
 				this.wifiBox.Bounds = new Rectangle(8, this.wifiOption.Bottom + 5, 300, 19);
-				this.aotoStartCheckBox.Bounds = new Rectangle(8, this.wifiBox.Bottom + 10, 300, (int)20);
+				this.aotoStartCheckBox.Bounds = new Rectangle(8, this.wifiBox.Bottom + 10, 300, 20);
 
 			}else{
 				this.vScrollBarEx1.Value = 0;
@@ -641,7 +641,7 @@ namespace Alteno.Form
 				this.cbxIsAtSgIn.Bounds = new Rectangle(8, this.lblIsAtSgInLabel.Bottom + 5, 300, 19);
 				this.lblIsSoundAlertLabel.Bounds = new Rectangle(8, this.cbxIsAtSgIn.Bottom + 5, 300, (int)g.MeasureString(Alteno.Utils.WordWrap.GetWrappedText(lblIsSoundAlertLabel.Size, lblIsSoundAlertLabel.Text, lblIsSoundAlertLabel.Font, g), lblIsSoundAlertLabel.Font).Height);
 				this.cbxIsSoundAlert.Bounds = new Rectangle(8, this.lblIsSoundAlertLabel.Bottom + 5, 300, 19);
-				this.aotoStartCheckBox.Bounds = new Rectangle(8, this.cbxIsSoundAlert.Bottom + 10, 300, (int)20);
+				this.aotoStartCheckBox.Bounds = new Rectangle(8, this.cbxIsSoundAlert.Bottom + 10, 300, 20);
 			}
 			g.Dispose();
 		}
@@ -669,7 +669,7 @@ namespace Alteno.Form
 				this.cbxIsSoundAlert.Bounds = new Rectangle(8, this.lblIsSoundAlertLabel.Bottom + 5, 220, 19);
 				this.wifiOption.Bounds = new Rectangle(8, this.cbxIsSoundAlert.Bottom + 5, 220, (int)g.MeasureString(Alteno.Utils.WordWrap.GetWrappedText(wifiOption.Size, wifiOption.Text, wifiOption.Font, g), wifiOption.Font).Height);
 				this.wifiBox.Bounds = new Rectangle(8, this.wifiOption.Bottom + 5, 220, 19);
-				this.aotoStartCheckBox.Bounds = new Rectangle(8, this.wifiBox.Bottom + 10, 220, (int)20);
+				this.aotoStartCheckBox.Bounds = new Rectangle(8, this.wifiBox.Bottom + 10, 220, 20);
 
 			}else{
 				this.vScrollBarEx1.Value = 0;
@@ -687,7 +687,7 @@ namespace Alteno.Form
 				this.cbxIsAtSgIn.Bounds = new Rectangle(8, this.lblIsAtSgInLabel.Bottom + 5, 220, 19);
 				this.lblIsSoundAlertLabel.Bounds = new Rectangle(8, this.cbxIsAtSgIn.Bottom + 5, 220, (int)g.MeasureString(Alteno.Utils.WordWrap.GetWrappedText(lblIsSoundAlertLabel.Size, lblIsSoundAlertLabel.Text, lblIsSoundAlertLabel.Font, g), lblIsSoundAlertLabel.Font).Height);
 				this.cbxIsSoundAlert.Bounds = new Rectangle(8, this.lblIsSoundAlertLabel.Bottom + 5, 220, 19);
-				this.aotoStartCheckBox.Bounds = new Rectangle(8, this.cbxIsSoundAlert.Bottom + 10, 220, (int)20);
+				this.aotoStartCheckBox.Bounds = new Rectangle(8, this.cbxIsSoundAlert.Bottom + 10, 220, 20);
 			}
 			g.Dispose();
 		}
