@@ -58,7 +58,7 @@ namespace Alteno.Action
                             Alteno.Model.PresenceStatus.Status.ONLINE);
 
                         Alteno.Engine.AlteNoEngine.Instance.Call(contact.SkypeName,
-                            (ICallHandlerInterface)form, tempContact, cp, false);
+                            form, tempContact, cp, false);
 
                         form.ShowProcess(
                             Alteno.Framework.ResourceManager.Instance.GetResourceString(
@@ -68,7 +68,7 @@ namespace Alteno.Action
                     {
                         // The dial number differs, so the dialog shows both the dial number and
                         // the SkypeName.
-                        Alteno.Engine.AlteNoEngine.Instance.Call(contact, (ICallHandlerInterface)form, cp, false);
+                        Alteno.Engine.AlteNoEngine.Instance.Call(contact, form, cp, false);
 
                         form.ShowProcess(
                             Alteno.Framework.ResourceManager.Instance.GetResourceString(
@@ -90,7 +90,7 @@ namespace Alteno.Action
                         }
                     }
 
-                    Alteno.Engine.AlteNoEngine.Instance.Call(contact, (ICallHandlerInterface)form, cp, false);
+                    Alteno.Engine.AlteNoEngine.Instance.Call(contact, form, cp, false);
 
                     form.ShowProcess(
                        Alteno.Framework.ResourceManager.Instance.GetResourceString(

@@ -61,7 +61,7 @@ namespace Alteno.Action
                     if (AltenoUtils.CallWifi())
                     {
                         Alteno.Engine.AlteNoEngine.Instance.Call(
-                            contact, (ICallHandlerInterface)form, cp, false);
+                            contact, form, cp, false);
 
                         form.ShowProcess(
                             Alteno.Framework.ResourceManager.Instance.GetResourceString(
@@ -90,8 +90,8 @@ namespace Alteno.Action
                         {
                             // TempDataModel is cast to Contacts, so the picker must leave a
                             // Contacts instance there.
-                            Alteno.Engine.AlteNoEngine.Instance.Call((Alteno.Model.Contacts)tempDataModel,
-                                (ICallHandlerInterface)form, cp, false);
+                            Alteno.Engine.AlteNoEngine.Instance.Call(tempDataModel,
+                                form, cp, false);
 
                             if (AltenoUtils.IsEmpty(tempDataModel.FullName))
                             {

@@ -889,7 +889,7 @@ namespace Alteno.Form
                 CancelPacker packer = new CancelPacker(System.DateTime.Now.Ticks, false);
                 if (AltenoUtils.CallWifi())
                 {
-                    AlteNoEngine.Instance.Call((Alteno.Model.Contacts)tempData, this, packer, false);
+                    AlteNoEngine.Instance.Call(tempData, this, packer, false);
 
                     if (AltenoUtils.IsEmpty(tempData.FullName))
                     {
@@ -915,7 +915,7 @@ namespace Alteno.Form
             // list are both cleared.
             if (clearItemConfirmForm.ClickState == ClickStates.CLICK_LEFT)
             {
-                ChatRoom room = ((ChatRoomList)DataRepository.Instance.ChatRoomList).FetchChatRoom(chatId);
+                ChatRoom room = DataRepository.Instance.ChatRoomList.FetchChatRoom(chatId);
                 if (room == null)
                 {
                     NotificationForm alert = new NotificationForm();

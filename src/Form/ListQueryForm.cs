@@ -374,7 +374,7 @@ namespace Alteno.Form
         {
             // Reads the current list selection, so it needs a selected item; SelectedIndex is set
             // on load, so this holds while the list has items.
-            SelectItem = (ListItem)this.listView.Items[listView.SelectedIndex];
+            SelectItem = this.listView.Items[listView.SelectedIndex];
             State = ClickStates.CLICK_LEFT;
             this.Close();
         }

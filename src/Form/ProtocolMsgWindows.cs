@@ -83,7 +83,7 @@ namespace Alteno.Form
                                 clf.openChat(cont);
 
                                 string curAssemblyPath = Assembly.GetExecutingAssembly().GetModules()[0].FullyQualifiedName;
-                                IntPtr hwnd = (IntPtr)NativeMethods.FindWindow("#NETCF_AGL_PARK_", curAssemblyPath);
+                                IntPtr hwnd = NativeMethods.FindWindow("#NETCF_AGL_PARK_", curAssemblyPath);
                                 // The window is found by the park class and the module path as its
                                 // title; OR-ing 1 into the handle is kept as the value passed to
                                 // SetForegroundWindow.

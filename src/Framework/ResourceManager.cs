@@ -252,7 +252,7 @@ namespace Alteno.Framework
 		{
 			string	strValue;
 
-			strValue = (string) rmManager.GetString(strLogicalName);
+			strValue = rmManager.GetString(strLogicalName);
 			// A missing string becomes an empty string, so callers never get null.
 			if(strValue == null) return "";
 
@@ -269,7 +269,7 @@ namespace Alteno.Framework
 			string	strValue;
 
 			// A missing resource gives an empty result before any arguments are applied.
-			strValue = (string) rmManager.GetString(strLogicalName);
+			strValue = rmManager.GetString(strLogicalName);
 			if(strValue == null) return "";
 			
 			StringBuilder sb = new StringBuilder(strValue);

@@ -493,7 +493,7 @@ namespace Alteno.Model
 			ContactManager pList = new ContactManager();
 			// Returns a new ContactManager built from the members, so changes to the returned list
 			// do not touch the room.
-			ContactManager participants = pList.Transform((ArrayList) members);
+			ContactManager participants = pList.Transform(members);
 			return participants;
 		}
 
