@@ -273,7 +273,7 @@ namespace Alteno.Form
 		private void AboutDialogForm_KeyPress(object sender, System.Windows.Forms.KeyPressEventArgs e) 
 		{
 			// Character codes 8 and 27 act like Done.
-			if((int)e.KeyChar == 8 /*backspace*/ || (int)e.KeyChar == 27 /*esc*/)
+			if(e.KeyChar == 8 /*backspace*/ || e.KeyChar == 27 /*esc*/)
 				menuItem1_Click(sender, e);
 		}
 

@@ -1557,7 +1557,7 @@ namespace Alteno.Form
                     e.Handled = true;
                 }
             }
-            else if ((int)e.KeyChar == 8)
+            else if (e.KeyChar == 8)
             {
                 if (!this.quickSearchPanel.Enabled)
                 {

@@ -224,7 +224,7 @@ namespace Alteno.Form
         private void mobileNumber_GotFocus(object sender, System.EventArgs e)
         {
             IntPtr hWnd = Alteno.Utils.NativeMethods.GetFocus();
-            Alteno.Utils.NativeMethods.SendMessage(hWnd, (uint)0x00DE, 0, 2); ;
+            Alteno.Utils.NativeMethods.SendMessage(hWnd, 0x00DE, 0, 2); ;
             mobileNumberTextBox.SelectionStart = mobileNumberTextBox.Text.Length;
         }
 

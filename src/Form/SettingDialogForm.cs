@@ -475,7 +475,7 @@ namespace Alteno.Form
 			// The message is sent to whichever control holds focus at this moment, which is
 			// normally the phone field that has just received it.
 			IntPtr hCtrl = NativeMethods.GetFocus();
-			NativeMethods.SendMessage(hCtrl,(uint)222, (uint)0, (uint)2);
+			NativeMethods.SendMessage(hCtrl,222, 0, 2);
 			//set cursor to the last position
 
 			this.txtPhoneNo.SelectionStart = this.txtPhoneNo.Text.Length;

@@ -364,7 +364,7 @@ namespace Alteno.Utils
             ARM        = 5,
             IA64       = 6,
             Alpha64    = 7,
-            Unknown    =(unchecked ((short)-1))
+            Unknown    =-1
         }
         /// <summary>
         /// The processor types on Windows CE.
