@@ -55,7 +55,8 @@ namespace Alteno.Form
 
         protected override void Dispose(bool disposing)
         {
-            // Stops the progress timer if the form is disposed without going through DoClosed.
+            // Stops the logo animation and the progress timer if the form is disposed without going
+            // through DoClosed.
             refreshLogo.StopRefreshImage();
             if (processEx1 != null)
             {
