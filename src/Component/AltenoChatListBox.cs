@@ -1031,12 +1031,14 @@ namespace Alteno.Component
 		}
 		/// <summary>
 		/// A tap on a link rectangle drawn during the last paint focuses that link; then the
-		/// focused link's text is gathered from every wrapped part and opened.
+		/// focused link's text is gathered from every wrapped part and opened. A tap that hits no
+		/// link clears the focus, so nothing opens.
 		/// </summary>
 		protected override void OnMouseUp(MouseEventArgs e)
 		{
             if (!Focused)
                 Focus();
+            httpFocusedIndex = -1;
             for (int number = 0; number < httpFocusedItemList.Count; number++)
             {
                 ChatMessage chatMessage = (ChatMessage)httpFocusedItemList[number];

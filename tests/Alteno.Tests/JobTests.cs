@@ -311,6 +311,11 @@ namespace Alteno.Tests
 			App.Ui(() => list.Refresh());
 			printed = App.NativeOutput(() => App.Key(list, System.Windows.Forms.Keys.Enter));
 			Assert.Contains("ShellExecuteEx(file \"http://example.org/page\"", printed);
+
+			// A tap in the margin, on no link, opens nothing.
+			printed = App.NativeOutput(() => App.Ui(() => typeof(System.Windows.Forms.Control).GetMethod("OnMouseUp", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+				.Invoke(list, new object[] { new System.Windows.Forms.MouseEventArgs(System.Windows.Forms.MouseButtons.Left, 1, 2, 2, 0) })));
+			Assert.DoesNotContain("ShellExecuteEx", printed);
 		}
 
 		[Fact]
