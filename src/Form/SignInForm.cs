@@ -647,7 +647,6 @@ namespace Alteno.Form
 
             if(loginResponse.Status == ActionResponse.ResponseStatus.CANCEL_LOGIN)
             {
-                txtUserName.Focus();
                 actionType = ActionType.LOGIN_CANCEL;
                 response = loginResponse;
                 this.Invoke(new EventHandler(DoCallback));
@@ -760,6 +759,7 @@ namespace Alteno.Form
                     notifForm.Alert("SM-40");
                     break;
                 case ActionType.LOGIN_CANCEL:
+                    txtUserName.Focus();
                     this.txtPassword.Text = "";
                     // After a cancel, auto sign-in is turned off so the next start does not retry
                     // the login on its own.
