@@ -157,7 +157,7 @@ namespace Alteno.Form
             // The fourth argument makes the span a link whose target is its own text, trailing
             // newline included. Underline and the Highlight colour mark it as selectable.
             rstrArray[5] = new RichString(phone_home, new Font(this.Font.Name, this.Font.Size, FontStyle.Underline), SystemColors.Highlight, phone_home);
-            rstrArray[6] = new RichString(ResourceManager.Instance.GetResourceString("number_type_home_abbr") + " ", new Font(this.Font.Name, this.Font.Size, FontStyle.Regular), this.ForeColor);
+            rstrArray[6] = new RichString(ResourceManager.Instance.GetResourceString("number_type_mobile_abbr") + " ", new Font(this.Font.Name, this.Font.Size, FontStyle.Regular), this.ForeColor);
             rstrArray[7] = new RichString(phone_mobile, new Font(this.Font.Name, this.Font.Size, FontStyle.Underline), SystemColors.Highlight, phone_mobile);
             rstrArray[8] = new RichString(ResourceManager.Instance.GetResourceString("number_type_office_abbr") + " ", new Font(this.Font.Name, this.Font.Size, FontStyle.Regular), this.ForeColor);
             rstrArray[9] = new RichString(phone_office, new Font(this.Font.Name, this.Font.Size, FontStyle.Underline), SystemColors.Highlight, phone_office);
