@@ -413,9 +413,8 @@ namespace Alteno.Form
             this.aboutMeLabel.Text = ResourceManager.Instance.GetResourceString("profile_aboutme_lbl");
             this.genderComboBox.Items.Add(ResourceManager.Instance.GetResourceString("option_male"));
             this.genderComboBox.Items.Add(ResourceManager.Instance.GetResourceString("option_female"));
-            // The gender list holds exactly two entries, so the value used as the index must be 0
-            // or 1, or the assignment throws.
-            this.genderComboBox.SelectedIndex = ConfigManager.Instance.ForwardEnabled;
+            // Like the date boxes below, the gender box starts on its first entry.
+            this.genderComboBox.SelectedIndex = 0;
             // Index 0 of each date box is a placeholder that later code compares against by text.
             // Days 1 to 9 are zero-padded strings and 10 and up are ints, so Text reads as two
             // digits either way and int.Parse accepts both.
